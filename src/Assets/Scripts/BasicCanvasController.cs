@@ -1,0 +1,70 @@
+using UnityEngine;
+
+public class BasicCanvasController : MonoBehaviour 
+{
+	public float minAlpha;
+	public float maxAlpha = 1;
+	public float alphaSpeedFadeIn = 2;					//alpha per second when fading in
+	public float alphaSpeedFadeOut = 2;					//alpha per second when fading out
+
+	/* Local Components */
+	private CanvasGroup canvasGroup;
+
+	private bool fadeInAnimation = false;
+	private bool fadeOutAnimation = false;
+	private float fps;
+	private float currentAlphaSpeedIn;
+	private float currentAlphaSpeedOut;
+
+	public void Start()
+	{
+		canvasGroup = gameObject.GetComponent<CanvasGroup>();
+
+		fps = 1 / Time.deltaTime;
+		currentAlphaSpeedIn = alphaSpeedFadeIn / fps;
+		currentAlphaSpeedOut = alphaSpeedFadeOut / fps;
+		canvasGroup.alpha = minAlpha;
+	}
+
+	public void Show()
+	{
+        gameObject.SetActive(true);
+		fadeInAnimation = true;
+	}
+
+	public void Hide()
+	{	
+		fadeOutAnimation = true;
+	}
+
+	void Update () 
+	{
+
+		if (fadeOutAnimation) {
+			fadeOut();
+		} else if (fadeInAnimation) {
+			fadeIn();
+		}
+	}
+
+	private void fadeIn()
+	{
+		canvasGroup.alpha = Mathf.Min(this.maxAlpha, canvasGroup.alpha + currentAlphaSpeedIn);
+
+		if (canvasGroup.alpha >= this.maxAlpha)
+		{
+			fadeInAnimation = false;
+		}
+	}
+
+	private void fadeOut()
+	{
+		canvasGroup.alpha = Mathf.Max(minAlpha, canvasGroup.alpha - currentAlphaSpeedOut);
+
+		if (canvasGroup.alpha <= minAlpha)
+		{
+			fadeOutAnimation = false;
+			gameObject.SetActive (false);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public class GlobalsTest : MonoBehaviour
+{
+	private void Start()
+	{
+		Globals globals = FindObjectOfType<Globals>().GetComponent<Globals>();
+	}
+}
