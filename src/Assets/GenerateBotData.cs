@@ -321,7 +321,7 @@ public class GenerateBotData
 
     private float modifyPoints(float orginal_points, float playerJumpLength)
     {
-        int zoneId = -1;
+        int zoneId = 0;
         for (int i = 0; i < zones.Count; i++)
         {
             if (playerJumpLength >= zones[i].start && playerJumpLength < zones[i].end)

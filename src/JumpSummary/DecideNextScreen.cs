@@ -141,7 +141,7 @@ public class DecideNextScreen : MonoBehaviour
         if (globals.gameInfo.gameType == GameType.SINGLEPLAYER)
         {
             RoundType roundType = globals.gameInfo.roundType;
-            bool notUserJump = roundType == RoundType.QUALIFY;
+            bool notUserJump = roundType == RoundType.ELIMINATIONS;
             if (notUserJump)
             {
                 moreJumpersAfterMe = 1;
@@ -192,7 +192,7 @@ public class DecideNextScreen : MonoBehaviour
 
 		if (wasPlayerScoreChanged)
 		{
-			if (roundType == RoundType.QUALIFY)
+			if (roundType == RoundType.ELIMINATIONS)
 				globals.gameInfo.generateJumpForBots ();
 			
 			List<PlayerScore> orderList = globals.gameInfo.getScore ();

@@ -17,7 +17,7 @@ public class LoadMainMenu : MonoBehaviour
 
         Text text_YourPlace = GameObject.Find("Text_YourPlace").GetComponent<Text>();
 
-        if (playerGenger == Globals.GENDER.mr)
+        if (playerGenger == Globals.GENDER.MALE)
         {
             text_YourPlace.text = languageController.GetLocalizedString("YourPlaceMen");
         }

@@ -150,7 +150,7 @@ public class SpineAttachmentController : MonoBehaviour
         if (userPreferences == null)
             return "_male";
 
-        if (userPreferences.playerData.playerGender == Globals.GENDER.mr)
+        if (userPreferences.playerData.playerGender == Globals.GENDER.MALE)
             return "_male";
         else
             return "_female";
@@ -161,7 +161,7 @@ public class SpineAttachmentController : MonoBehaviour
         if (userPreferences == null)
             return "m_";
 
-        if (userPreferences.playerData.playerGender == Globals.GENDER.mr)
+        if (userPreferences.playerData.playerGender == Globals.GENDER.MALE)
             return "m_";
         else
             return "f_";

@@ -8,7 +8,7 @@ public class ItemsDataController : MonoBehaviour
 	List<HelmetData> helmetsItems;
 
 	string helmetsFile = "Skins/Helmets";
-	string footsFile = "Skins/Skies";
+	string footsFile = "Skins/Skis";
 	string torsoFile = "Skins/Suits";
 
 	void Start ()

@@ -28,7 +28,7 @@ public class JumpSummary : MonoBehaviour
 
         this.info[0].text = playerScore.playerName;
 
-		if (globals.gameInfo.roundType == RoundType.QUALIFY || globals.gameInfo.roundType == RoundType.SERIES1)
+		if (globals.gameInfo.roundType == RoundType.ELIMINATIONS || globals.gameInfo.roundType == RoundType.SERIES1)
 		{
 			this.info [1].text = jumpLength.ToString () + " m";
 			GetComponentsInChildren<CanvasGroup> () [0].alpha = 1.0f;

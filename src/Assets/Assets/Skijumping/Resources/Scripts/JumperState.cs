@@ -1,0 +1,9 @@
+public enum JumperState
+{
+    OnStartBeam,
+    OnInroad,
+    OnAir,
+    Landing,
+    Landed,
+    OnControllLost
+}

@@ -1,0 +1,8 @@
+public enum LandType
+{
+    FallDown,
+    LandfallWeak,
+    Landfall,
+    TelemarkWeak,
+    Telemark
+}

@@ -1,0 +1,7 @@
+public enum DifficultyLevel
+{
+    VERY_EASY,
+    EASY,
+    NORMAL,
+    HARD
+}

@@ -1,0 +1,6 @@
+public enum GameType
+{
+    SINGLEPLAYER,
+    HOTSEAT,
+    PRACTICE_MODE
+}

@@ -1,0 +1,9 @@
+public enum RoundType
+{
+    QUALIFY,
+    ELIMINATIONS,
+    SERIES1,
+    SERIES2,
+    END_GAME,
+    TRAINING
+}

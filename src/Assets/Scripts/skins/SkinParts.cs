@@ -1,0 +1,6 @@
+public enum SkinParts
+{
+    Helmet,
+    Torso,
+    Foot
+}

@@ -1,0 +1,8 @@
+public enum TutorialState
+{
+    NotStarted,
+    OnInroadTutorial,
+    OnAirTutorial,
+    OnLandingTutorial,
+    TutorialPassed
+}

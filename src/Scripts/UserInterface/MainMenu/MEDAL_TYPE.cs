@@ -1,0 +1,7 @@
+public enum MEDAL_TYPE
+{
+    NONE,
+    BRONZE,
+    SILVER,
+    GOLD
+}
