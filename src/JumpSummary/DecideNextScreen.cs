@@ -74,7 +74,7 @@ public class DecideNextScreen : MonoBehaviour
             {
                 if (ile >= globals.rateAppPanelFirstAppearAfterLevel)
                 {
-                    if ((ile - rateAppStart) % rateAppFrequency == 0)
+                    if ((ile - globals.rateAppPanelFirstAppearAfterLevel) % globals.rateAppPanelShowFrequency == 0)
                     {
                         rateApp = true;
                     }

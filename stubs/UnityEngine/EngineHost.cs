@@ -207,15 +207,15 @@ namespace UnityEngine
             }
         }
 
+        // As Unity's behaviour lists: the ones enabled or activated during the pass wait for the next one.
         static void Broadcast(string message)
         {
-            foreach (var g in Scene)
-                foreach (var mb in g.comps.OfType<MonoBehaviour>().ToList())
-                {
-                    if (!mb.started || !mb.enabled || !Live(mb)) continue;
-                    var m = Method(mb.GetType(), message, 0);
-                    if (m != null) Call(mb, m);
-                }
+            foreach (var mb in Scene.SelectMany(g => g.comps.OfType<MonoBehaviour>()).Where(mb => mb.started && mb.enabled && Live(mb)).ToList())
+            {
+                if (!mb.enabled || !Live(mb)) continue;
+                var m = Method(mb.GetType(), message, 0);
+                if (m != null) Call(mb, m);
+            }
         }
 
         internal static void SendMessage(GameObject g, string name, object value, bool hasValue)

@@ -105,9 +105,9 @@ public class CalculateKPoints
     /// <param name="pointK">Point k.</param>
     static float smallHill(int pointK)
     {
-        if (pointK >= 20 && pointK <= 25)
+        if (pointK >= 20 && pointK <= 24)
             return 4.8f;
-        else if (pointK >= 26 && pointK <= 30)
+        else if (pointK >= 25 && pointK <= 29)
             return 4.4f;
         else if (pointK >= 30 && pointK <= 34)
             return 4.0f;

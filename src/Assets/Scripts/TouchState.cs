@@ -45,6 +45,7 @@ public class TouchState
     {
         lastFrameState = touchState;
         touchState = TouchPhase.Ended;
+        lastFrameDistance = 0f;
     }
 
     public void ResetTouch()

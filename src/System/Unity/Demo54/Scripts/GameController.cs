@@ -72,7 +72,7 @@ public class GameController : MonoBehaviour {
             jumpSummary.GetComponent<Canvas>().enabled = true;
 
             var tempGI = FindObjectOfType<Globals>();
-            jumpSummary.SummarizeJump(jumper.jumpQuality, jumper.jumpQualityCheckRatio, jumper.landType, tempGI.gameInfo.hillSize, tempGI.gameInfo.kPoint, jumper.jumpDistance);
+            jumpSummary.SummarizeJump(jumper.jumpStrength, jumper.jumpQuality, jumper.landType, tempGI.gameInfo.hillSize, tempGI.gameInfo.kPoint, jumper.jumpDistance);
         };
 
         jumper.SetJumperStatisticsFromUserPreferences();

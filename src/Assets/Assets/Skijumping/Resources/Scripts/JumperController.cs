@@ -117,6 +117,7 @@ public class JumperController : MonoBehaviour {
     GameController gameController;
 
     bool forceAdded;
+    Coroutine flyQualityRoutine;
 
     void Awake() {
         layerMask = LayerMask.GetMask("Najazd", "Stok");
@@ -283,7 +284,7 @@ public class JumperController : MonoBehaviour {
             return;
         }
 
-        StopCoroutine(CalculateFlyQuality());
+        StopCoroutine(flyQualityRoutine);
         Debug.Log("JUMP QUALITY: " + jumpQuality);
 
         RaycastHit2D hit = Physics2D.Raycast(transform.position, transform.TransformDirection(Vector2.down), maxLandDistance, layerMask);
@@ -463,7 +464,7 @@ public class JumperController : MonoBehaviour {
         SoundObject1 = GameObject.FindObjectOfType<AudioController>().Play("flight", null, true, true);
 
         StartCoroutine(setLandPermission());
-        StartCoroutine(CalculateFlyQuality());
+        flyQualityRoutine = StartCoroutine(CalculateFlyQuality());
 
         if(gameController != null) {
             gameController.OnJumperJump();

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class TrainingTests
+{
+    // Job 8: the TrainingScene's controller builds the room; options pause and reset; the summary retries or leaves.
+    [Fact]
+    public void TrainingOptionsRetryAndLeave()
+    {
+        Host.Begin();
+        Host.Utilities();
+        Host.Globals.gameInfo = new GameInfo(GameType.SINGLEPLAYER, new List<string> { "9" }, new List<string> { "ADAM" });
+        string hill = Host.Globals.gameInfo.hillPrefab;
+        Host.GameRoomPrefabs(hill);
+        Host.JumperPrefab<JumperController>();
+        Host.Prefab("Overlay/UI_TrainingOptionsButton", typeof(RectTransform), typeof(Button));
+        var options = Host.Prefab("Overlay/UI_TrainingOptions", typeof(Canvas), typeof(Animator));
+        Host.JumpSummaryPrefab<JumpSummaryTraining>("UI/UI_JumpSummaryTraining");
+        SceneManager.LoadScene("TrainingScene");
+        var camera = new GameObject("PlayerCamera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CameraController>();
+        var training = camera.AddComponent<TrainingController>();
+        Host.Frames(2);
+        Host.Calm();
+
+        var jumper = GameObject.Find("Jumper").GetComponent<JumperController>();
+        Assert.NotNull(GameObject.Find(hill));
+        var optionsButton = GameObject.Find("UI_GameCanvas").transform.Find("TrainingOptions").GetComponent<Button>();
+        var panel = GameObject.Find("UI_TrainingPanel").GetComponent<Animator>();
+        var summary = GameObject.Find("UI_JumpSumaryTraining");
+        Assert.False(summary.GetComponent<Canvas>().enabled);
+        Assert.Null(GameObject.Find("FirstPlace"));
+
+        // options on the inroad: time stops, the panel appears; its reset puts the jumper back on the start beam
+        Host.Frames(30);
+        Host.Tap();
+        Host.Frames(30);
+        Assert.Equal(JumperState.OnInroad, jumper.jumperState);
+        optionsButton.onClick.Invoke();
+        Assert.Equal(0, Time.timeScale);
+        Assert.Contains("Apear", EngineHost.Triggers(panel));
+        var at = jumper.transform.position;
+        Host.Frames(30);
+        Assert.True(Vector3.Distance(at, jumper.transform.position) < 0.05f);
+        training.OnGameResumeWithStateReset(); // the panel's reset button
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(JumperState.OnStartBeam, jumper.jumperState);
+        Assert.Equal(new Vector3(0, 0.2f, 0), jumper.transform.position);
+
+        // a jump shows the training summary, no ranking; retry puts the jumper back on the start beam
+        Host.Jump();
+        Host.Until(() => summary.GetComponent<Canvas>().enabled);
+        Assert.Equal(jumper.jumpDistance + " m", GameObject.Find("PlayerInfo").GetComponentsInChildren<Text>()[1].text);
+        Assert.Null(GameObject.Find("UI_SeriesSummary(Clone)") ?? GameObject.Find("UI_JumpSummary(Clone)"));
+        Assert.Single((List<PlayerScore>)Host.Get(Host.Globals.gameInfo, "playersData"));
+        GameObject.Find("Retry").GetComponent<Button>().onClick.Invoke(); // the Retry that the summary found (the host's overlay has one too)
+        Assert.Equal(JumperState.OnStartBeam, jumper.jumperState);
+        Assert.Equal(new Vector3(0, 0.2f, 0), jumper.transform.position);
+        Host.Frames(60);
+        Assert.False(summary.GetComponent<Canvas>().enabled);
+
+        // another jump, then leave
+        Host.Jump();
+        Host.Until(() => summary.GetComponent<Canvas>().enabled);
+        GameObject.Find("LeaveTraining").GetComponent<Button>().onClick.Invoke();
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Host.NoExceptions();
+    }
+}
