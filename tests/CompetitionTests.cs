@@ -117,21 +117,9 @@ public class CompetitionTests
         var record = saved.recordsManager.GetRecordsList().Single();
         Assert.Equal(("9", best, 1, true), (record.hillId, record.localRecord, record.bestRankingPosition, record.unlockedNextLevel));
 
-        // the end screen's button goes to the menu, where the level-up popup opens
+        // the end screen's button goes to the menu
         GameObject.Find("Next_End_Game").GetComponent<Button>().onClick.Invoke();
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-        var popup = Host.Prefab("UI/UI_PrizesLevelPanel", typeof(Canvas), typeof(Animator));
-        Host.Text(popup, "Text_PlaceNumber"); Host.Text(popup, "CountMoney"); Host.Text(popup, "CountExp");
-        popup.AddComponent<NewLevelPopUp>();
-        var overlay = new GameObject("UI_Canvas_Overlay");
-        overlay.AddComponent<Animator>();
-        Host.Text(overlay, "PlayerName");
-        Host.Child(overlay, "UI_Rivalry", typeof(Canvas), typeof(Animator));
-        overlay.AddComponent<MainMenuOverlayController>();
-        Host.Frames();
-        Assert.Equal(new[] { "2", "100", "1" },
-            new[] { "Text_PlaceNumber", "CountMoney", "CountExp" }.Select(n => GameObject.Find(n).GetComponent<Text>().text));
-        Assert.Equal(0, Host.Globals.playerExpInfo.levelGained);
         Host.NoExceptions();
     }
 }

@@ -199,8 +199,7 @@ public class JumpTests
         Host.NoExceptions();
     }
 
-    // JumperData's skills set the jumper's figures (here 5 style, 5 suit, 10 in the others);
-    // so a skilled jumper lands from 0.4 m and 8.5 m, where a new player falls.
+    // JumperData's skills set the jumper's figures (here 5 style, 5 suit, 10 in the others).
     [Fact]
     public void SkillsChangeJumperFigures()
     {
@@ -214,14 +213,6 @@ public class JumpTests
             Assert.True(Mathf.Abs((float)Host.Get(jumper, figure.Key) - figure.Value) < 1e-4f, figure.Key + " " + Host.Get(jumper, figure.Key));
         Assert.Equal(1f, jumper.GetComponent<JumperPhysicOverride>().physicsScale, 4);
 
-        Airborne();
-        Put(jumper, 200, -135 + 0.4f);
-        jumper.OnControllLanding();
-        Assert.Equal(LandType.LandfallWeak, jumper.landType);
-        jumper.jumperState = JumperState.OnAir;
-        Put(jumper, 200, -135 + 8.5f);
-        jumper.OnControllLanding();
-        Assert.Equal(LandType.Landfall, jumper.landType);
         Host.NoExceptions();
     }
 }

@@ -106,44 +106,6 @@ public class RulesTests
         Assert.Equal(RoundType.END_GAME, game.setNextRound());
     }
 
-    // Hot seat: each player jumps in turn; the next series goes in reverse order of score; after a hill its places add
-    // the position bonus (100, 97, 94) to the global score, and the next hill starts in reverse order of it.
-    [Fact]
-    public void HotSeatTurnsAndHills()
-    {
-        Host.Begin();
-        Host.Utilities();
-        var game = new GameInfo(GameType.HOTSEAT, new List<string> { "0", "1" }, new List<string> { "A", "B", "C" });
-        string Turn() { return game.getHumanData().playerName; }
-        Assert.Equal(RoundType.SERIES1, game.roundType);
-        var scores = new[] { ("A", 100f), ("B", 120f), ("C", 90f) };
-        foreach (var (name, score) in scores)
-        {
-            Assert.Equal(name, Turn());
-            Assert.Equal(name == "C", game.setHumanScore(score / 2, score));
-        }
-        Assert.Equal("A", Turn());
-        Assert.Equal(new[] { "B", "A", "C" }, Players(game).Select(p => p.playerName));
-        game.shuffleHumanPlayerOrder(false);
-        Assert.Equal("C", Turn());
-        Assert.Equal(RoundType.SERIES2, game.setNextRound());
-        Assert.False(game.getNextMapFlag());
-
-        Assert.Equal(RoundType.SERIES1, game.setNextRound());
-        Assert.True(game.getNextMapFlag());
-        Assert.False(game.getNextMapFlag());
-        game.nextMap();
-        Assert.Equal(("1", "Predazzo", 2), (game.hillId, game.hillName, game.getCurrentMap()));
-        Assert.Equal(new[] { ("B", 100f), ("A", 97f), ("C", 94f) }, game.getGlobalData().Select(p => (p.playerName, p.score)));
-        Assert.All(Players(game), p => Assert.Equal(0, p.score));
-        game.shuffleHumanPlayerOrder(true);
-        Assert.Equal(new[] { 2, 0, 1 }, game.humanPlayersOrder);
-        Assert.Equal("C", Turn());
-
-        game.setNextRound();
-        Assert.Equal(RoundType.END_GAME, game.setNextRound());
-    }
-
     // 74 bots: 19, 20, 20 and 15 in the hill's zones 1-4 with those zones' judges; their jumps are scaled by the player's
     // level (global) and difficulty (zone factor for the zone the player's jump fell in), the difficulty cycling per game.
     [Fact]

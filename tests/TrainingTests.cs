@@ -58,7 +58,7 @@ public class TrainingTests
         Assert.Equal(jumper.jumpDistance + " m", GameObject.Find("PlayerInfo").GetComponentsInChildren<Text>()[1].text);
         Assert.Null(GameObject.Find("UI_SeriesSummary(Clone)") ?? GameObject.Find("UI_JumpSummary(Clone)"));
         Assert.Single((List<PlayerScore>)Host.Get(Host.Globals.gameInfo, "playersData"));
-        GameObject.Find("Retry").GetComponent<Button>().onClick.Invoke(); // the Retry that the summary found (the host's overlay has one too)
+        GameObject.Find("Retry").GetComponent<Button>().onClick.Invoke();
         Assert.Equal(JumperState.OnStartBeam, jumper.jumperState);
         Assert.Equal(new Vector3(0, 0.2f, 0), jumper.transform.position);
         Host.Frames(60);
