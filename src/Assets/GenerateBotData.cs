@@ -24,6 +24,7 @@ public class GenerateBotData
         this.hillId = hillId;
 
         loadNames();
+        shuffleNames();
 
         getZonesData();
         getJudgesData();
