@@ -32,7 +32,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool blocksRaycasts { get; set; } = true;
-        public bool interactable { get; set; } = true;
     }
 
     public class Renderer : Component
@@ -63,7 +62,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public float pitch { get; set; } = 1f;
-        public float volume { get; set; } = 1f;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;

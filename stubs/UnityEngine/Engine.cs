@@ -24,7 +24,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime => (float)udt;
         public static float fixedDeltaTime { get => fixedDt; set => fixedDt = value; }
         public static float time => (float)t;
-        public static float unscaledTime => (float)ut;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         public static int frameCount => frame;
     }
@@ -63,13 +62,8 @@ namespace UnityEngine
             if (EngineHost.LogToConsole) Console.WriteLine(prefix + (message ?? "Null"));
         }
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
-        public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogException(Exception exception) => Write("Exception: ", exception);
-        public static void LogException(Exception exception, Object context) => Write("Exception: ", exception);
     }
 
     public enum RuntimePlatform
@@ -140,20 +134,6 @@ namespace UnityEngine
         public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
     }
 
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute
-    {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
-
     public class UnityException : Exception
     {
         public UnityException() { }
@@ -164,12 +144,6 @@ namespace UnityEngine
     {
         public UnassignedReferenceException() { }
         public UnassignedReferenceException(string message) : base(message) { }
-    }
-
-    public class MissingReferenceException : SystemException
-    {
-        public MissingReferenceException() { }
-        public MissingReferenceException(string message) : base(message) { }
     }
 }
 

@@ -66,10 +66,5 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { seconds = time; }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
-    }
+    public class AsyncOperation : YieldInstruction { }
 }

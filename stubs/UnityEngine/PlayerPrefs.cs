@@ -15,36 +15,29 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> data;
+        static Dictionary<string, string> data;
         static string loadedFrom;
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
         internal static void Forget() => data = null;
 
-        static Dictionary<string, object> D
+        static Dictionary<string, string> D
         {
             get
             {
                 if (data != null && loadedFrom == FilePath) return data;
                 loadedFrom = FilePath;
-                data = new Dictionary<string, object>();
+                data = new Dictionary<string, string>();
                 if (File.Exists(loadedFrom))
                     foreach (var p in JObject.Parse(File.ReadAllText(loadedFrom)).Properties())
-                        data[p.Name] = p.Value.Type == JTokenType.Integer ? (object)(int)p.Value
-                                     : p.Value.Type == JTokenType.Float ? (object)(float)p.Value : (string)p.Value;
+                        data[p.Name] = (string)p.Value;
                 return data;
             }
         }
 
-        public static void SetInt(string key, int value) => D[key] = value;
-        public static void SetFloat(string key, float value) => D[key] = value;
         public static void SetString(string key, string value) => D[key] = value ?? "";
-        public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => D.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) ? v : defaultValue;
         public static bool HasKey(string key) => D.ContainsKey(key);
-        public static void DeleteKey(string key) => D.Remove(key);
-        public static void DeleteAll() => D.Clear();
 
         public static void Save()
         {

@@ -33,7 +33,6 @@ namespace UnityEngine
         static float Div(float a, float b) => b == 0 ? a : a / b;
 
         public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
@@ -57,10 +56,7 @@ namespace UnityEngine
         internal Vector3 WorldEuler() => parentT == null ? leuler : parentT.WorldEuler() + leuler;
         static Vector3 Norm(Vector3 e) => new Vector3(Mathf.NormAngle(e.x), Mathf.NormAngle(e.y), Mathf.NormAngle(e.z));
 
-        public Vector3 localPosition { get => lpos; set => lpos = value; }
         public Vector3 localScale { get => lscale; set => lscale = value; }
-        public Vector3 localEulerAngles { get => Norm(leuler); set => leuler = value; }
-        public Quaternion localRotation { get => Quaternion.Euler(leuler); set => leuler = value.eulerAngles; }
         public Vector3 position
         {
             get => parentT == null ? lpos : parentT.TransformPoint(lpos);
@@ -85,7 +81,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, lscale.x), Div(v.y, lscale.y), Div(v.z, lscale.z));
         }
         public Vector3 TransformDirection(Vector3 d) => Rot(d, WorldEuler().z);
-        public Vector3 InverseTransformDirection(Vector3 d) => Rot(d, -WorldEuler().z);
 
         // AddComponent<RectTransform>(): the new transform takes this one's place, pose, parent and children.
         internal Transform ReplaceWith(Transform t)

@@ -12,7 +12,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal List<Delegate> calls = new List<Delegate>();
-        public void RemoveAllListeners() => calls.Clear();
 
         // Instantiate: a copy whose listeners on cloned components point at the clones.
         internal UnityEventBase CloneFor(IDictionary<object, object> map)
@@ -27,7 +26,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.RemoveAll(d => d.Equals(call));
         public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
     }
 }
@@ -64,7 +62,6 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-        public bool interactable { get; set; } = true;
     }
 
     public class InputField : Behaviour
