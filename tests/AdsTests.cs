@@ -25,13 +25,10 @@ public class AdsTests
     [Fact]
     public void FinishedCompetitionShowsAnAdOrFlagsTheRateAppPanel()
     {
-        Host.Begin();
-        Host.Utilities();
+        Host.CareerGame();
         var prefs = Host.Prefs;
         var globals = Host.Globals;
         prefs.playerData.completedGamesNumber = 1;
-        globals.gameInfo = new GameInfo(GameType.SINGLEPLAYER, new List<string> { "9" }, new List<string> { "ADAM" });
-        Host.GameRoomPrefabs("Planica_K200");
         Host.GameRoom();
         new GameObject("Ads").AddComponent<AdsController>();
 

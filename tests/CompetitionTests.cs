@@ -6,15 +6,6 @@ using Xunit;
 
 public class CompetitionTests
 {
-    // The summary's panel after a landing: the host plays the "Enter" state its trigger leads to.
-    static void SummaryShown()
-    {
-        var panel = GameObject.Find("UI_JumpSummary(Clone)").GetComponentInChildren<Animator>();
-        Host.Until(() => EngineHost.Triggers(panel).Contains("Enter"));
-        panel.ResetTrigger("Enter");
-        panel.Play("Enter");
-    }
-
     // The summary's Next; when the waiting window opens, its animation's end shows the ranking.
     static PlayersOrder Ranking(out bool waited)
     {
@@ -83,7 +74,7 @@ public class CompetitionTests
         {
             Assert.Equal(rounds[r], game.roundType);
             var jumper = Host.Jump();
-            SummaryShown();
+            Host.SummaryShown();
             var ranking = Ranking(out bool waited);
             Assert.Equal(r == 0, waited); // only the eliminations wait for the others
             var rows = Rows(ranking);

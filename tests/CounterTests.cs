@@ -23,10 +23,7 @@ public class CounterTests
     [Fact]
     public void CountersLevelBarJumperFieldsTranslatedTextsSpeedStatisticsAndFades()
     {
-        Host.Begin();
-        Host.Utilities();
-        Host.Globals.gameInfo = new GameInfo(GameType.SINGLEPLAYER, new List<string> { "9" }, new List<string> { "ADAM" });
-        Host.GameRoomPrefabs(Host.Globals.gameInfo.hillPrefab);
+        Host.CareerGame();
         Host.GameRoom();
         var jumper = Object.FindObjectOfType<JumperController>();
         var player = Host.Prefs.playerData.jumperData;

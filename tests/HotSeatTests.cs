@@ -20,10 +20,7 @@ public class HotSeatTests
         var body = jumper.GetComponent<Rigidbody2D>();
         Host.Until(() => body.velocity.y < 0 && jumper.transform.position.x > Host.TakeOffX + 20 && Host.Height(jumper) < 4);
         jumper.OnControllLanding();
-        var panel = GameObject.Find("UI_JumpSummary(Clone)").GetComponentInChildren<Animator>();
-        Host.Until(() => EngineHost.Triggers(panel).Contains("Enter"));
-        panel.ResetTrigger("Enter");
-        panel.Play("Enter");
+        Host.SummaryShown();
         Object.FindObjectOfType<DecideNextScreen>().GetComponent<Button>().onClick.Invoke();
     }
 

@@ -8,18 +8,9 @@ public class JumpTests
     // A career hill's game room, as HillInfo's start button leaves it.
     static GameController CareerRoom(JumperData skills = null)
     {
-        Host.Begin();
-        Host.Utilities();
+        Host.CareerGame();
         if (skills != null) Host.Prefs.playerData.jumperData = skills;
-        Host.Globals.gameInfo = new GameInfo(GameType.SINGLEPLAYER, new List<string> { "9" }, new List<string> { "ADAM" });
-        Host.GameRoomPrefabs(Host.Globals.gameInfo.hillPrefab);
         return Host.GameRoom();
-    }
-
-    static void Finger(TouchPhase phase, float y)
-    {
-        EngineHost.SetTouches(new Touch { fingerId = 0, phase = phase, position = new Vector2(100, y) });
-        Host.Frames();
     }
 
     // A jumper in flight, past the moment it may land (0.3 s).
@@ -68,12 +59,12 @@ public class JumpTests
         Assert.True(jumper.jumpStrength > 0.8f, "take-off at the perfect point is strong: " + jumper.jumpStrength);
 
         // one finger dragged up 40 px tilts the jumper by 10° (pixelToAngle 0.25), then back down
-        Finger(TouchPhase.Began, 300);
+        Host.Finger(TouchPhase.Began, 300);
         float before = Tilt(jumper);
-        Finger(TouchPhase.Moved, 340);
+        Host.Finger(TouchPhase.Moved, 340);
         Assert.InRange(Tilt(jumper) - before, 9.5f, 10.5f);
-        Finger(TouchPhase.Moved, 300);
-        Finger(TouchPhase.Ended, 300);
+        Host.Finger(TouchPhase.Moved, 300);
+        Host.Finger(TouchPhase.Ended, 300);
         Host.Touch(); Host.Frames();
         Assert.InRange(Tilt(jumper) - before, -0.5f, 0.5f); // lifting the finger does not tilt
         Assert.Equal(JumperState.OnAir, jumper.jumperState);
@@ -177,12 +168,12 @@ public class JumpTests
 
         Restart();
         Airborne();
-        Finger(TouchPhase.Began, 0);
+        Host.Finger(TouchPhase.Began, 0);
         float y = (80 - Tilt(jumper)) / 0.25f; // pixelToAngle 0.25
-        Finger(TouchPhase.Moved, y);
+        Host.Finger(TouchPhase.Moved, y);
         Host.Frames();
         Assert.Equal(JumperState.OnAir, jumper.jumperState);
-        Finger(TouchPhase.Moved, y + (95 - Tilt(jumper)) / 0.25f);
+        Host.Finger(TouchPhase.Moved, y + (95 - Tilt(jumper)) / 0.25f);
         Host.Frames();
         Assert.Equal(JumperState.OnControllLost, jumper.jumperState);
         Host.Touch(); Host.Frames();

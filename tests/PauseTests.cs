@@ -31,11 +31,8 @@ public class PauseTests
     [Fact]
     public void BackPausesThenResumeRestartExit()
     {
-        Host.Begin();
-        Host.Utilities();
+        Host.CareerGame();
         SceneManager.LoadScene("GameRoom");
-        Host.Globals.gameInfo = new GameInfo(GameType.SINGLEPLAYER, new List<string> { "9" }, new List<string> { "ADAM" });
-        Host.GameRoomPrefabs(Host.Globals.gameInfo.hillPrefab);
         var jumper = OnInroad();
 
         var panel = Pause();

@@ -11,10 +11,7 @@ public class ScoreTests
     [Fact]
     public void LandingIsScoredInTheSummary()
     {
-        Host.Begin();
-        Host.Utilities();
-        Host.Globals.gameInfo = new GameInfo(GameType.SINGLEPLAYER, new List<string> { "9" }, new List<string> { "ADAM" });
-        Host.GameRoomPrefabs("Planica_K200");
+        Host.CareerGame();
         Host.GameRoom();
         var bots = Host.Globals.gameInfo.getScore().OfType<BotScore>().ToList();
 

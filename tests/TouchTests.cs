@@ -57,18 +57,9 @@ public class TouchTests
     [Fact]
     public void TakeOffStrengthFromTouchTiming()
     {
-        Host.Begin();
-        Host.Utilities();
-        Host.Globals.gameInfo = new GameInfo(GameType.SINGLEPLAYER, new List<string> { "9" }, new List<string> { "ADAM" });
-        Host.GameRoomPrefabs(Host.Globals.gameInfo.hillPrefab);
-        var jumper = (RecordingJumper)Host.Jumper<RecordingJumper>();
-        var camera = new GameObject("PlayerCamera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        camera.AddComponent<CameraController>();
-        camera.AddComponent<GameController>();
-        Host.Frames(2);
-        Host.Calm();
+        Host.CareerGame();
+        Host.GameRoom<RecordingJumper>();
+        var jumper = Object.FindObjectOfType<RecordingJumper>();
         const float frame = 1 / 60f;
 
         void OnInroad()

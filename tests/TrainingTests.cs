@@ -10,11 +10,8 @@ public class TrainingTests
     [Fact]
     public void TrainingOptionsRetryAndLeave()
     {
-        Host.Begin();
-        Host.Utilities();
-        Host.Globals.gameInfo = new GameInfo(GameType.SINGLEPLAYER, new List<string> { "9" }, new List<string> { "ADAM" });
+        Host.CareerGame();
         string hill = Host.Globals.gameInfo.hillPrefab;
-        Host.GameRoomPrefabs(hill);
         Host.JumperPrefab<JumperController>();
         Host.Prefab("Overlay/UI_TrainingOptionsButton", typeof(RectTransform), typeof(Button));
         var options = Host.Prefab("Overlay/UI_TrainingOptions", typeof(Canvas), typeof(Animator));

@@ -11,12 +11,6 @@ public class TutorialTests
 
     static bool Shown(Animator overlay, string trigger = "EnterAnimation") => EngineHost.Triggers(overlay).Contains(trigger);
 
-    static void Finger(TouchPhase phase, float y)
-    {
-        EngineHost.SetTouches(new Touch { fingerId = 0, phase = phase, position = new Vector2(100, y) });
-        Host.Frames();
-    }
-
     // After the stop's first frames (the physics step before the stopping Update), the jumper stays where it is.
     static void StaysStopped(JumperController jumper, int frames = 30)
     {
@@ -69,14 +63,14 @@ public class TutorialTests
         Assert.True(Shown(road, "ExitAnimation"));
         Host.Until(() => Shown(air));
         StaysStopped(jumper);
-        Finger(TouchPhase.Began, 300);
-        Finger(TouchPhase.Moved, 340);
-        Finger(TouchPhase.Moved, 380);
-        Finger(TouchPhase.Moved, 340);
+        Host.Finger(TouchPhase.Began, 300);
+        Host.Finger(TouchPhase.Moved, 340);
+        Host.Finger(TouchPhase.Moved, 380);
+        Host.Finger(TouchPhase.Moved, 340);
         Assert.False(Shown(air, "ExitAnimation"));
         StaysStopped(jumper, 5);
-        Finger(TouchPhase.Moved, 300);
-        Finger(TouchPhase.Ended, 300);
+        Host.Finger(TouchPhase.Moved, 300);
+        Host.Finger(TouchPhase.Ended, 300);
         Host.Touch(); Host.Frames();
         Assert.True(Shown(air, "ExitAnimation"));
 
