@@ -140,8 +140,9 @@ public class JumpTests
         Host.NoExceptions();
     }
 
-    // Falls: the slope touched in flight (distance kept, summary shown), the inroad touched once the jumper may land
-    // (not at the take-off), a tilt past 90°; the slope touched while landing is a landing.
+    // Falls: the slope reached in flight with no landing touch, or riding off the take-off with no take-off touch
+    // (distance kept, summary shown), the inroad touched once the jumper may land (not at the take-off), a tilt past 90°;
+    // the slope touched while landing is a landing.
     [Fact]
     public void FallsOnGroundInFlightOrTiltPastLimit()
     {
@@ -150,13 +151,23 @@ public class JumpTests
         var hill = Object.FindObjectOfType<SkiHillController>().transform;
         var slope = hill.Find("Slope").GetComponent<Collider2D>();
         var inroad = hill.Find("Inroad").GetComponent<Collider2D>();
+        var jumper = Object.FindObjectOfType<JumperController>();
+        void Fell(float minDistance)
+        {
+            Assert.Equal(JumperState.OnControllLost, jumper.jumperState);
+            Assert.Equal(LandType.FallDown, jumper.landType);
+            Assert.True(jumper.jumpDistance > minDistance && jumper.jumpDistance * 2 % 1 == 0, "distance " + jumper.jumpDistance);
+            Assert.Equal(jumper.jumpDistance + " m", GameObject.Find("PlayerInfo").GetComponentsInChildren<Text>()[1].text); // summary
+        }
 
-        var jumper = Airborne(60);
-        trigger.SendMessage("OnTriggerEnter2D", slope);
-        Assert.Equal(JumperState.OnControllLost, jumper.jumperState);
-        Assert.Equal(LandType.FallDown, jumper.landType);
-        Assert.True(jumper.jumpDistance > 10 && jumper.jumpDistance * 2 % 1 == 0, "distance " + jumper.jumpDistance);
-        Assert.True(GameObject.Find("UI_JumpSummary(Clone)").GetComponent<Canvas>().enabled);
+        Airborne(60);
+        Host.Until(() => jumper.jumperState != JumperState.OnAir);
+        Fell(100);
+        Restart();
+        Host.Until(() => !(bool)Host.Get(jumper.GetComponent<JumperInputController>(), "waitForTouchRelease"), 60);
+        Host.Tap();
+        Host.Until(() => jumper.jumperState != JumperState.OnInroad);
+        Fell(0);
 
         Restart();
         Airborne(0);

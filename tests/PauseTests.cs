@@ -11,7 +11,6 @@ public class PauseTests
         var jumper = Object.FindObjectOfType<JumperController>();
         Host.Frames(30);
         Host.Tap();
-        Host.Frames(30);
         Assert.Equal(JumperState.OnInroad, jumper.jumperState);
         return jumper;
     }
@@ -35,13 +34,19 @@ public class PauseTests
         SceneManager.LoadScene("GameRoom");
         var jumper = OnInroad();
 
-        var panel = Pause();
+        // paused at several points of the inroad, the jumper stays where it was; resumed, it rides on
         var at = jumper.transform.position;
-        Host.Frames(30);
-        Assert.True(Vector3.Distance(at, jumper.transform.position) < 0.05f);
-        panel.resumeButton.onClick.Invoke();
-        Assert.Equal(1, Time.timeScale);
-        Assert.Null(GameObject.Find("PausePanel"));
+        foreach (int frames in new[] { 4, 13, 40 })
+        {
+            Host.Frames(frames);
+            var panel = Pause();
+            at = jumper.transform.position;
+            Host.Frames(30);
+            Assert.True(Vector3.Distance(at, jumper.transform.position) < 0.01f, frames + ": " + jumper.transform.position);
+            panel.resumeButton.onClick.Invoke();
+            Assert.Equal(1, Time.timeScale);
+            Assert.Null(GameObject.Find("PausePanel"));
+        }
         Host.Frames(30);
         Assert.True(jumper.transform.position.x > at.x + 1);
 

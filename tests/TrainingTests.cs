@@ -33,17 +33,25 @@ public class TrainingTests
         Assert.False(summary.GetComponent<Canvas>().enabled);
         Assert.Null(GameObject.Find("FirstPlace"));
 
-        // options on the inroad: time stops, the panel appears; its reset puts the jumper back on the start beam
+        // options at several points of the inroad: time stops, the panel appears, the jumper stays; its reset puts
+        // the jumper back on the start beam
         Host.Frames(30);
         Host.Tap();
-        Host.Frames(30);
-        Assert.Equal(JumperState.OnInroad, jumper.jumperState);
-        optionsButton.onClick.Invoke();
-        Assert.Equal(0, Time.timeScale);
-        Assert.Contains("Apear", EngineHost.Triggers(panel));
         var at = jumper.transform.position;
-        Host.Frames(30);
-        Assert.True(Vector3.Distance(at, jumper.transform.position) < 0.05f);
+        foreach (int frames in new[] { 2, 13, 40 })
+        {
+            Host.Frames(frames);
+            Assert.Equal(JumperState.OnInroad, jumper.jumperState);
+            Assert.True(jumper.transform.position.x > at.x); // resumed, the inroad goes on
+            optionsButton.onClick.Invoke();
+            Assert.Equal(0, Time.timeScale);
+            Assert.Contains("Apear", EngineHost.Triggers(panel));
+            at = jumper.transform.position;
+            Host.Frames(30);
+            Assert.True(Vector3.Distance(at, jumper.transform.position) < 0.01f, frames + ": " + jumper.transform.position);
+            training.OnGameResume(); // the panel's resume button
+        }
+        optionsButton.onClick.Invoke();
         training.OnGameResumeWithStateReset(); // the panel's reset button
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(JumperState.OnStartBeam, jumper.jumperState);

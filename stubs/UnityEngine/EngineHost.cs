@@ -51,6 +51,7 @@ namespace UnityEngine
             Time.Reset();
             fixedAccumulator = 0;
             Physics2D.gravity = new Vector2(0f, -9.81f);
+            Physics2D.touching.Clear();
             Input.Reset();
             SceneManager.active = "";
             PlayerPrefs.Forget();
@@ -218,7 +219,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void SendMessage(GameObject g, string name, object value, bool hasValue)
+        internal static void SendMessage(GameObject g, string name, object value, bool hasValue, bool requireReceiver = true)
         {
             if (!g.activeInHierarchy) return;
             bool any = false;
@@ -229,7 +230,7 @@ namespace UnityEngine
                 any = true;
                 Call(mb, m, m.GetParameters().Length == 1 ? new[] { value } : null);
             }
-            if (!any) Debug.LogError("SendMessage " + name + " has no receiver!");
+            if (!any && requireReceiver) Debug.LogError("SendMessage " + name + " has no receiver!");
         }
 
         // ---- coroutines ----

@@ -1,7 +1,11 @@
 // Stand-in of the Unity engine for running the game under .NET (not Unity's code):
 // plain 2D physics: bodies moved by velocity (gravity and forces on non-kinematic ones),
-// raycasts against PolygonCollider2D shapes, layers. No collision response, no triggers.
+// raycasts against PolygonCollider2D shapes (a ray that starts on an edge hits it at distance 0), layers.
+// Triggers, plainly: an enabled trigger Collider2D is a point at its transform's position; when it comes
+// inside another object's enabled PolygonCollider2D, its GameObject gets OnTriggerEnter2D(that collider),
+// once until it has left that shape again. No collision response.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -70,6 +74,7 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+        internal static HashSet<(Collider2D, PolygonCollider2D)> touching = new HashSet<(Collider2D, PolygonCollider2D)>();
 
         internal static void Simulate(float dt)
         {
@@ -80,6 +85,24 @@ namespace UnityEngine
                     rb.force = Vector2.zero;
                     rb.transform.position += (Vector3)(rb.velocity * dt);
                 }
+            Triggers();
+        }
+
+        static void Triggers()
+        {
+            var active = EngineHost.Scene.Where(g => g.activeInHierarchy).ToList();
+            var shapes = active.SelectMany(g => g.comps.OfType<PolygonCollider2D>()).Where(pc => pc.enabled).ToList();
+            var now = new HashSet<(Collider2D, PolygonCollider2D)>();
+            foreach (var trigger in active.SelectMany(g => g.comps.OfType<Collider2D>()).Where(c => c.enabled && c.isTrigger).ToList())
+                foreach (var shape in shapes)
+                {
+                    var p = shape.WorldPoints();
+                    if (shape.go != trigger.go && p.Length >= 3 && Inside(trigger.transform.position, p)) now.Add((trigger, shape));
+                }
+            var entered = now.Where(pair => !touching.Contains(pair)).ToList();
+            touching = now;
+            foreach (var (trigger, shape) in entered)
+                if (!trigger.destroyed && trigger.go.activeInHierarchy) EngineHost.SendMessage(trigger.go, "OnTriggerEnter2D", shape, true, false);
         }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
@@ -107,7 +130,9 @@ namespace UnityEngine
                         float den = Cross(d, e);
                         if (Math.Abs(den) < 1e-12f) continue;
                         float t = Cross(w, e) / den, u = Cross(w, d) / den;
-                        if (t < 0 || t > distance || u < 0 || u > 1 || t >= best.distance) continue;
+                        if (t < -1e-3f || t > distance || u < 0 || u > 1) continue;
+                        t = Math.Max(t, 0); // a hit a hair behind the origin (rounding) is on the edge it starts on
+                        if (t >= best.distance) continue;
                         var n = new Vector2(-e.y, e.x).normalized;
                         if (Vector2.Dot(n, d) > 0) n = -n;
                         best = new RaycastHit2D { collider = pc, point = origin + d * t, normal = n, distance = t };
