@@ -6,7 +6,7 @@ using Xunit;
 public class AdsTests
 {
     // What the game logs while the action runs (the ads stand-in only logs that an interstitial would show).
-    static string Logged(System.Action action)
+    internal static string Logged(System.Action action)
     {
         var console = System.Console.Out;
         bool was = EngineHost.LogToConsole;

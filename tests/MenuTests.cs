@@ -148,7 +148,7 @@ public class MenuTests
         Host.Begin();
         Host.Utilities();
         Host.Prefs.playerData.playerName = "ADAM";
-        Host.Prefab("UI/UI_RateApp", typeof(Canvas));
+        var rateAppPrefab = Host.Prefab("UI/UI_RateApp", typeof(Canvas), typeof(RateAppPanelController));
         var prizes = Host.Prefab("UI/UI_PrizesLevelPanel", typeof(Canvas));
         var popUp = Host.Child(prizes, "NewLevelPopUp", typeof(Animator), typeof(NewLevelPopUp));
         Host.Text(popUp, "Text_PlaceNumber"); Host.Text(popUp, "CountMoney"); Host.Text(popUp, "CountExp");
@@ -184,6 +184,39 @@ public class MenuTests
         var options = GameObject.Find("UI_OptionsPanel");
         Assert.True(options.GetComponent<Canvas>().enabled);
         Assert.Contains("Apear", EngineHost.Triggers(options.GetComponent<Animator>()));
+
+        // the options panel's switches: music mutes the background, sound stops the clips; saved across a restart
+        var audio = Object.FindObjectOfType<AudioController>();
+        var background = audio.GetBackground().GetComponent<AudioSource>();
+        overlay.OnMusicButtonPressed();
+        Assert.True(background.mute);
+        overlay.OnMusicButtonPressed();
+        Assert.False(background.mute);
+        overlay.OnSoundButtonPressed();
+        Assert.Null(audio.Play("snd_button"));
+        overlay.OnSoundButtonPressed();
+        Assert.NotNull(audio.Play("snd_button"));
+        overlay.OnMusicButtonPressed(); overlay.OnSoundButtonPressed();
+
+        // the rate-app panel: later closes it and it comes again when due; rate saves, opens the store and ends it
+        GameObject.Find("UI_RateApp(Clone)").GetComponent<RateAppPanelController>().OnLaterButtonPressed();
+        Assert.Null(GameObject.Find("UI_RateApp(Clone)"));
+        Host.Prefs.playerData.completedGamesNumber = 2; // the third game is due
+        new GameObject("Next").AddComponent<DecideNextScreen>().WhatNext();
+        Assert.True(Host.Globals.showRateAppPanel);
+        Host.Globals.rateAppLink = Host.Globals.rateAppLink_Android; // as Globals gives it on an Android phone
+        var rateApp = Object.Instantiate(rateAppPrefab).GetComponent<RateAppPanelController>();
+        Assert.Contains("OpenURL: " + Host.Globals.rateAppLink_Android, AdsTests.Logged(rateApp.OnRateButtonPressed));
+        Assert.Null(GameObject.Find("UI_RateApp(Clone)"));
+        Host.Globals.showRateAppPanel = false;
+        Host.Prefs.playerData.completedGamesNumber = 4; // the fifth game would be due
+        new GameObject("Next").AddComponent<DecideNextScreen>().WhatNext();
+        Assert.False(Host.Globals.showRateAppPanel);
         Host.NoExceptions();
+
+        Host.Begin(EngineHost.PersistentDataPath);
+        Host.Utilities();
+        Assert.True(Host.Prefs.playerData.gameRated);
+        Assert.False(Host.Prefs.playerData.music || Host.Prefs.playerData.sound);
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -11,7 +12,9 @@ public class TrainingTests
     public void TrainingOptionsRetryAndLeave()
     {
         Host.CareerGame();
+        Host.Globals.gameInfo = new GameInfo(GameType.SINGLEPLAYER, new List<string> { "3" }, new List<string> { "ADAM" }); // Innsbruck HS128 K120
         string hill = Host.Globals.gameInfo.hillPrefab;
+        Host.HillPrefab(hill);
         Host.JumperPrefab<JumperController>();
         Host.Prefab("Overlay/UI_TrainingOptionsButton", typeof(RectTransform), typeof(Button));
         var options = Host.Prefab("Overlay/UI_TrainingOptions", typeof(Canvas), typeof(Animator));
@@ -60,7 +63,10 @@ public class TrainingTests
         // a jump shows the training summary, no ranking; retry puts the jumper back on the start beam
         Host.Jump();
         Host.Until(() => summary.GetComponent<Canvas>().enabled);
-        Assert.Equal(jumper.jumpDistance + " m", GameObject.Find("PlayerInfo").GetComponentsInChildren<Text>()[1].text);
+        var info = GameObject.Find("PlayerInfo").GetComponentsInChildren<Text>();
+        Assert.Equal(jumper.jumpDistance + " m", info[1].text);
+        var notes = GameObject.FindGameObjectsWithTag("Note").Select(n => float.Parse(n.GetComponentInChildren<Text>().text)).OrderBy(v => v).ToArray();
+        Assert.Equal((CalculateKPoints.getKPoints(128, 120, jumper.jumpDistance) + notes[1] + notes[2] + notes[3]).ToString("F1"), info[3].text);
         Assert.Null(GameObject.Find("UI_SeriesSummary(Clone)") ?? GameObject.Find("UI_JumpSummary(Clone)"));
         Assert.Single((List<PlayerScore>)Host.Get(Host.Globals.gameInfo, "playersData"));
         GameObject.Find("Retry").GetComponent<Button>().onClick.Invoke();

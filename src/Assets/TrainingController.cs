@@ -139,7 +139,7 @@ public class TrainingController : GameController
     public void ShowJumpResult()
     {
         Debug.Log("Showing jump result");
-        sumary.SummarizeJump(jumper.jumpStrength, jumper.jumpQuality, jumper.landType, 200, 200, jumper.jumpDistance);
+        sumary.SummarizeJump(jumper.jumpStrength, jumper.jumpQuality, jumper.landType, globals.gameInfo.hillSize, globals.gameInfo.kPoint, jumper.jumpDistance);
     }
 
 

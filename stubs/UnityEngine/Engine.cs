@@ -1,5 +1,5 @@
 // Stand-in of the Unity engine for running the game under .NET (not Unity's code):
-// Time, Input, Debug, Application, Screen, GUI, Gizmos, attributes, exceptions, Analytics.
+// Time, Input, Debug, Application (OpenURL only logs the address), Screen, GUI, Gizmos, attributes, exceptions, Analytics.
 using System;
 using System.Collections.Generic;
 
@@ -84,6 +84,7 @@ namespace UnityEngine
             OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer :
             OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
         public static string persistentDataPath => EngineHost.PersistentDataPath;
+        public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url + " (no browser or store here)");
     }
 
     public static class Screen

@@ -125,4 +125,19 @@ public class MainMenuOverlayController : MonoBehaviour
         optionsPanel.GetComponent<Animator>().SetTrigger("Apear");
     }
 
+    //Przyciski panelu opcji: włączanie i wyłączanie muzyki oraz dźwięków
+    public void OnMusicButtonPressed()
+    {
+        userPreferences.playerData.music = !userPreferences.playerData.music;
+        userPreferences.Save();
+        FindObjectOfType<AudioController>().EnableDisableMusic();
+    }
+
+    public void OnSoundButtonPressed()
+    {
+        userPreferences.playerData.sound = !userPreferences.playerData.sound;
+        userPreferences.Save();
+        FindObjectOfType<AudioController>().EnableDisableAllSounds();
+    }
+
 }
