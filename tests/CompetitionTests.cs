@@ -43,6 +43,15 @@ public class CompetitionTests
         var name = Host.Text(window, "Name"); var k = Host.Text(window, "ConstructionPoint"); var local = Host.Text(window, "LocalValue");
         var ski = Host.Image(window, "SkiImage"); var medal = Host.Image(window, "MedalImage");
         var info = window.AddComponent<HillInfo>();
+        // the map's later levels (45 in all) go round the ten venues again: hill 10 is Lahti's, 44 Wisła's
+        foreach (var (id, venue, kText, sprite, prefab, size, kPoint) in new[] {
+            ("10", "Lahti", "K 90", "lahti", "Lahti_K90", 100, 90), ("44", "Wisła", "K 120", "wisla", "Wisla_K120", 134, 120) })
+        {
+            info.ShowInfo(id, false, MEDAL_TYPE.NONE);
+            Assert.Equal((venue, kText, sprite), (name.text, k.text, ski.sprite.name));
+            info.setGameData();
+            Assert.Equal((prefab, size, kPoint), (Host.Globals.gameInfo.hillPrefab, Host.Globals.gameInfo.hillSize, Host.Globals.gameInfo.kPoint));
+        }
         info.ShowInfo("9", false, MEDAL_TYPE.BRONZE);
         Assert.Equal(("Planica", "K 200", "150 m"), (name.text, k.text, local.text));
         Assert.Equal("planica", ski.sprite.name);
@@ -105,7 +114,7 @@ public class CompetitionTests
             new[] { "Text_YourPlace", "Text_PlaceNumber", "CountMoney", "CountExp" }.Select(n => GameObject.Find(n).GetComponent<Text>().text));
         var saved = JsonUtility.FromJson<PlayerData>(PlayerPrefs.GetString("playerData"));
         Assert.Equal((400, 2, 0, 2, 1), (saved.money, saved.jumperData.characterLevel, saved.jumperData.currentExp, saved.levelsUnlocked, saved.completedGamesNumber));
-        var record = saved.recordsManager.GetRecordsList().Single();
+        var record = saved.recordsManager.GetRecordsList().Single(r => r.hillId == "9");
         Assert.Equal(("9", best, 1, true), (record.hillId, record.localRecord, record.bestRankingPosition, record.unlockedNextLevel));
 
         // the end screen's button goes to the menu

@@ -51,6 +51,12 @@ public class DataTests
         missing.AddRange(Missing("PlayerExp", Keys(Numbered("level_", 2, levels + 1), "exp", "money")));
         missing.AddRange(Missing("PositionBonus", Keys(Numbered("place_", 1, places), "normalExp", "bossExp", "money")));
 
+        // a hill for each of the map's levels (5 regions of 9), with every key that the game reads of it
+        int hills = Sections("Hills/hills", "skocznia_");
+        Assert.Equal(Host.Globals.regionsNumber * Host.Globals.levelsPerRegion, hills);
+        missing.AddRange(Missing("Hills/hills", Keys(Numbered("skocznia_", 0, hills - 1), "name", "prefab", "hillSize", "constructionPoint",
+            "zone1", "zone2", "zone3", "zone4", "zone5", "worldRecord", "worldRecordName", "sprite").Prepend(("info", "hillsCounter"))));
+
         // GameInfo for hill 0: no value is the default of a missing key
         var game = new GameInfo(GameType.SINGLEPLAYER, new List<string> { "0" }, new List<string> { "ADAM" });
         Assert.Equal(("Lahti", 90, 100, "Lahti_K90"), (game.hillName, game.kPoint, game.hillSize, game.hillPrefab));
