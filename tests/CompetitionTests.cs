@@ -90,7 +90,7 @@ public class CompetitionTests
             Assert.Equal(players, rows.Length);
             players = game.getScore().Count;
             Assert.Equal(rows.Count(row => int.Parse(row[0]) <= cuts[r]), players);
-            Assert.InRange(players, System.Math.Min(cuts[r], rows.Length), cuts[r] + 2);
+            Assert.True(players >= System.Math.Min(cuts[r], rows.Length)); // ties at the cut all stay
             var me = game.getScore().Single(p => !(p is BotScore));
             best = Mathf.Max(best, jumper.jumpDistance);
             Assert.Equal(jumper.jumpDistance, r < 2 ? me.dist1 : me.dist2);
