@@ -91,14 +91,12 @@ namespace UnityEngine
         static void Triggers()
         {
             var active = EngineHost.Scene.Where(g => g.activeInHierarchy).ToList();
-            var shapes = active.SelectMany(g => g.comps.OfType<PolygonCollider2D>()).Where(pc => pc.enabled).ToList();
+            var shapes = active.SelectMany(g => g.comps.OfType<PolygonCollider2D>()).Where(pc => pc.enabled)
+                .Select(pc => (shape: pc, points: pc.WorldPoints())).Where(s => s.points.Length >= 3).ToList();
             var now = new HashSet<(Collider2D, PolygonCollider2D)>();
             foreach (var trigger in active.SelectMany(g => g.comps.OfType<Collider2D>()).Where(c => c.enabled && c.isTrigger).ToList())
-                foreach (var shape in shapes)
-                {
-                    var p = shape.WorldPoints();
-                    if (shape.go != trigger.go && p.Length >= 3 && Inside(trigger.transform.position, p)) now.Add((trigger, shape));
-                }
+                foreach (var (shape, points) in shapes)
+                    if (shape.go != trigger.go && Inside(trigger.transform.position, points)) now.Add((trigger, shape));
             var entered = now.Where(pair => !touching.Contains(pair)).ToList();
             touching = now;
             foreach (var (trigger, shape) in entered)
