@@ -1,6 +1,7 @@
 // Stand-in for the Spine runtime (renderer, not rebuilt): the members the game calls, no art.
 // A skeleton has every bone and slot asked for, every attachment name counts as present;
-// what each slot shows and which animation plays on each track are recorded for a host to read.
+// what each slot shows and which animation plays on each track are recorded for a host to read;
+// with no animation data, every animation's Duration is 0.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -51,9 +52,9 @@ namespace Spine
         public void UpdateWorldTransform() { }
     }
 
-    public class Animation { public string Name; }
+    public class Animation { public string Name; public float Duration; }
 
-    public class TrackEntry { public float trackTime; public Animation Animation; public bool Loop; }
+    public class TrackEntry { public Animation Animation; public bool Loop; }
 
     public class AnimationState
     {

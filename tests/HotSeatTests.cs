@@ -125,6 +125,7 @@ public class HotSeatTests
         Host.GameRoom();
         window = Hill(new[] { "Gracz 2", "Gracz 1" }, takeOff);
         Assert.Equal(RoundType.END_GAME, game.roundType);
+        Assert.Equal(new[] { 200f, 194f }, game.globalScore.OrderBy(p => p.unique_id).Select(p => p.score)); // the last hill counts too
 
         // the end goes to the menu, which opens on the rivalry panel
         window.OnNextButtonClick();

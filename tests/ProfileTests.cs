@@ -57,7 +57,9 @@ public class ProfileTests
         Assert.Equal(Globals.GENDER.FEMALE, Host.Prefs.playerData.playerGender);
 
         Host.Begin(folder);
-        Assert.Equal("MainMenu", Pick(ProfileScene(), "Ewa k", female: false));
+        var scene = ProfileScene(); // the saved name is shown and kept
+        Assert.Equal(("ADAM", "ADAM"), (GameObject.Find("NicknameInputField").GetComponent<InputField>().text, Host.Prefs.playerData.playerName));
+        Assert.Equal("MainMenu", Pick(scene, "Ewa k", female: false));
         Host.Begin(folder);
         Host.Utilities();
         Assert.Equal("EWA K", Host.Prefs.playerData.playerName);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,7 +7,7 @@ using Xunit;
 public class RulesTests
 {
     // Distance points: 60 at K (120 on ski-flying hills, K over 170), plus or minus the class's points a metre (FIS);
-    // the distance for a score is the one scoring it plus a metre, so that reaching it beats the score.
+    // the distance for a score is the one scoring it.
     [Fact]
     public void KPointsByHillClass()
     {
@@ -18,7 +19,7 @@ public class RulesTests
             Assert.Equal(atK, CalculateKPoints.getKPoints(size, k, k), 3);
             Assert.Equal(atK - 10 * perMetre, CalculateKPoints.getKPoints(size, k, k - 10), 3);
             Assert.Equal(atK + 10.5 * perMetre, CalculateKPoints.getKPoints(size, k, k + 10.5f), 3);
-            Assert.Equal(k + 11.5, CalculateKPoints.getJumpLengthFromPoints(size, k, CalculateKPoints.getKPoints(size, k, k + 10.5f)), 3);
+            Assert.Equal(k + 10.5, CalculateKPoints.getJumpLengthFromPoints(size, k, CalculateKPoints.getKPoints(size, k, k + 10.5f)), 3);
         }
         Assert.Equal(0f, CalculateKPoints.getJumpLengthFromPoints(240, 200, 0));
     }
@@ -73,8 +74,9 @@ public class RulesTests
         bots[2].score = bots[1].score; bots[2].dist1 = bots[1].dist1;
         bots[3].score = bots[1].score; bots[3].dist1 = 190;
 
-        // to be first: 200 points less the judges' 52.5 is 147.5 distance points, 223.9 m (+1), in halves
-        Assert.Equal(224f, game.predictFirstPlace());
+        Assert.Empty(game.getGlobalData()); // no hill ended yet
+        // to be first: 200 points less the judges' 52.5 is 147.5 distance points, 222.9 m, in halves
+        Assert.Equal(223f, game.predictFirstPlace());
         Assert.Equal(30, game.predictHumanPosition(185, 170.5f));
         Assert.True(game.setHumanScore(185, 170.5f));
         Assert.Equal(0f, game.predictFirstPlace()); // 200 - 170.5 - 52.5 < 0: nothing shown
@@ -124,7 +126,12 @@ public class RulesTests
             }
         }
 
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone(); // a phone set to a decimal comma reads the data's dots all the same
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
         var level1 = new GenerateBotData("9", "skocznia_9"); // level 1 (global 0.9), difficulty 0: very easy
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         var bots = level1.generateNewBotsData();
         Assert.Equal(74, bots.Count);
         Assert.Equal(new[] { (218f, 249.5f, 17f, 19f, 15), (200f, 218f, 16f, 18f, 20), (185f, 200f, 15f, 17f, 20), (160f, 185f, 13f, 16f, 19) },

@@ -138,6 +138,8 @@ public class ShopTests
         // back from a preview: the character wears the player's skins again
         Click("HelmetsGrid", 6);
         Assert.Equal("06/a_head_male", Slot("SpineCharacter", "a_head"));
+        Click("SuitsGrid", 3); // a suit highlighted next takes the helmet's highlight
+        Assert.Equal(("locked+price", "locked+price+highlight"), (State("HelmetsGrid", 6), State("SuitsGrid", 3)));
         shop.OnBackButtonPressed();
         Fired(animator, "HideHelmetsMenu");
         Assert.Equal("02/a_head_male", Slot("SpineCharacter", "a_head"));

@@ -24,9 +24,12 @@ public class SoundTests
         Assert.True(Background.isPlaying && Background.loop && !Background.mute);
 
         // a clip already on a source plays there; each other clip takes a free source of the ten
+        avatar.transform.position = new Vector3(3, 2, 0);
         var pop = Audio.Play("snd_pop", avatar, true, true);
         Assert.Equal("snd_pop", pop.name);
-        Assert.Same(avatar.transform, pop.transform.parent);
+        Assert.Equal(avatar.transform.position, pop.transform.position); // at the object, kept in the pool when the object goes
+        Object.Destroy(avatar);
+        Assert.True(pop);
         var source = pop.GetComponent<AudioSource>();
         Assert.True(source.isPlaying && source.loop);
         Assert.Equal("snd_pop", source.clip.name);

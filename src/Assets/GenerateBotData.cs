@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class GenerateBotData
@@ -50,7 +51,7 @@ public class GenerateBotData
             string globalKey = "global";
             if (ini.IsKeyExists(levelSection, globalKey))
             {
-                difficultLevelInfo.global = float.Parse(ini.ReadValue(levelSection, globalKey, "1.0"));
+                difficultLevelInfo.global = float.Parse(ini.ReadValue(levelSection, globalKey, "1.0"), CultureInfo.InvariantCulture);
                 Debug.Log("Global: " + difficultLevelInfo.global);
             }
 
@@ -87,7 +88,7 @@ public class GenerateBotData
                 for (int i = 1; i < 6; i++)
                 {
                     string zone_key = "zone_" + i;
-                    float zoneValue = float.Parse(ini.ReadValue(difficultyLevelSection, zone_key, "1.0"));
+                    float zoneValue = float.Parse(ini.ReadValue(difficultyLevelSection, zone_key, "1.0"), CultureInfo.InvariantCulture);
                     difficultLevelInfo.zones[i] = zoneValue;
                 }
 
@@ -180,12 +181,12 @@ public class GenerateBotData
 
         ini.Open(textAsset);
 
-        float zone1 = float.Parse(ini.ReadValue(jumpHillSection, "zone1", "0.0"));
-        float zone2 = float.Parse(ini.ReadValue(jumpHillSection, "zone2", "0.0"));
-        float zone3 = float.Parse(ini.ReadValue(jumpHillSection, "zone3", "0.0"));
-        float zone4 = float.Parse(ini.ReadValue(jumpHillSection, "zone4", "0.0"));
+        float zone1 = float.Parse(ini.ReadValue(jumpHillSection, "zone1", "0.0"), CultureInfo.InvariantCulture);
+        float zone2 = float.Parse(ini.ReadValue(jumpHillSection, "zone2", "0.0"), CultureInfo.InvariantCulture);
+        float zone3 = float.Parse(ini.ReadValue(jumpHillSection, "zone3", "0.0"), CultureInfo.InvariantCulture);
+        float zone4 = float.Parse(ini.ReadValue(jumpHillSection, "zone4", "0.0"), CultureInfo.InvariantCulture);
 
-        float zone5Offset = float.Parse(ini.ReadValue(jumpHillSection, "zone5", "0.0"));
+        float zone5Offset = float.Parse(ini.ReadValue(jumpHillSection, "zone5", "0.0"), CultureInfo.InvariantCulture);
 
         float localRecord = Object.FindObjectOfType<UserPreferences>().playerData.recordsManager.getRecord(hillId).worldRecord;
         hillSize = int.Parse(ini.ReadValue(jumpHillSection, "hillSize", "0"));
@@ -221,8 +222,8 @@ public class GenerateBotData
         {
             string zone = "zone_" + i;
 
-            float judgeMin = float.Parse(ini.ReadValue(zone, "min", "0.0"));
-            float judgeMax = float.Parse(ini.ReadValue(zone, "max", "0.0"));
+            float judgeMin = float.Parse(ini.ReadValue(zone, "min", "0.0"), CultureInfo.InvariantCulture);
+            float judgeMax = float.Parse(ini.ReadValue(zone, "max", "0.0"), CultureInfo.InvariantCulture);
 
             judges.Add(new JudgesInfo(judgeMin, judgeMax));
         }

@@ -74,7 +74,7 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public AudioClip() { }
+        internal AudioClip(string name) { this.name = name; }
     }
 
     public class TextAsset : Object

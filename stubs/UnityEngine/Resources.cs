@@ -36,7 +36,7 @@ namespace UnityEngine
             string ext = Path.GetExtension(file).ToLowerInvariant(), name = Path.GetFileNameWithoutExtension(file);
             if (texts.Contains(ext)) a = new TextAsset(File.ReadAllText(file), name);
             else if (images.Contains(ext)) a = new Sprite(name);
-            else if (sounds.Contains(ext)) a = new AudioClip { name = name };
+            else if (sounds.Contains(ext)) a = new AudioClip(name);
             return cache[file] = a;
         }
 

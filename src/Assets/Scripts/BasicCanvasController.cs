@@ -29,6 +29,7 @@ public class BasicCanvasController : MonoBehaviour
 	public void Show()
 	{
         gameObject.SetActive(true);
+		fadeOutAnimation = false;
 		fadeInAnimation = true;
 	}
 
@@ -49,7 +50,7 @@ public class BasicCanvasController : MonoBehaviour
 
 	private void fadeIn()
 	{
-		canvasGroup.alpha = Mathf.Min(this.maxAlpha, canvasGroup.alpha + currentAlphaSpeedIn);
+		canvasGroup.alpha = Mathf.Min(this.maxAlpha, canvasGroup.alpha + alphaSpeedFadeIn * Time.deltaTime);
 
 		if (canvasGroup.alpha >= this.maxAlpha)
 		{
@@ -59,7 +60,7 @@ public class BasicCanvasController : MonoBehaviour
 
 	private void fadeOut()
 	{
-		canvasGroup.alpha = Mathf.Max(minAlpha, canvasGroup.alpha - currentAlphaSpeedOut);
+		canvasGroup.alpha = Mathf.Max(minAlpha, canvasGroup.alpha - alphaSpeedFadeOut * Time.deltaTime);
 
 		if (canvasGroup.alpha <= minAlpha)
 		{

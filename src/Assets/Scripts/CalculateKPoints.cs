@@ -58,7 +58,7 @@ public class CalculateKPoints
 
         float score2 = score - jumpMeterFromPoints;
         jumpLength = pointK + score2 / pointsPerMeter;
-        return (float)Math.Round(jumpLength + 1, 1);
+        return (float)Math.Round(jumpLength, 1);
     }
 
     /// <summary>

@@ -365,6 +365,13 @@ public class GameInfo
 			}
 		}
 
+		// jeden gracz (lub żaden) nie ma z kim się porównać
+		if (players.Count < 2)
+		{
+			players.ForEach(p => p.position = position);
+			return players;
+		}
+
 		switch (roundType)
 		{
 		case RoundType.ELIMINATIONS:
@@ -419,23 +426,23 @@ public class GameInfo
 					break;
 				}
 				nextMapFlag = true;
+			}
 
-				// set new player
-				for (int i = 0; i < playersData.Count; i++) {
-					PlayerScore refPlayer = null;
-					for (int j = 0; j < globalScore.Count; j++) {
-						if (playersData [i].unique_id == globalScore [j].unique_id) {
-							refPlayer = globalScore [j];
-							break;
-						}
+			// set new player
+			for (int i = 0; i < playersData.Count; i++) {
+				PlayerScore refPlayer = null;
+				for (int j = 0; j < globalScore.Count; j++) {
+					if (playersData [i].unique_id == globalScore [j].unique_id) {
+						refPlayer = globalScore [j];
+						break;
 					}
-					if (refPlayer == null) {
-						refPlayer = new PlayerScore (playersData [i].playerName, playersData [i].avatar, 0, 0, 0);
-						refPlayer.unique_id = playersData [i].unique_id;
-						globalScore.Add (refPlayer);
-					}
-					setGlobalScore (refPlayer, playersData [i]);
 				}
+				if (refPlayer == null) {
+					refPlayer = new PlayerScore (playersData [i].playerName, playersData [i].avatar, 0, 0, 0);
+					refPlayer.unique_id = playersData [i].unique_id;
+					globalScore.Add (refPlayer);
+				}
+				setGlobalScore (refPlayer, playersData [i]);
 			}
 			break;
 		}

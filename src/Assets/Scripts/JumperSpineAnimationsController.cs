@@ -52,7 +52,7 @@ public class JumperSpineAnimationsController : MonoBehaviour
     {
         var animation = skeletonAnimation.state.SetAnimation(track, animationName, false);
 
-        yield return new WaitForSeconds(animation.trackTime);
+        yield return new WaitForSeconds(animation.Animation.Duration);
         string afterAnimationName = string.Empty;
         if (afterAnimation == "default")
         {

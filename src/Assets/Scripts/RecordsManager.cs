@@ -81,7 +81,7 @@ public class RecordsManager
     public void setNewWorldRecord(string hillId, string newName, float newValue)
     {
         Record r = findRecord(hillId);
-        if (newValue > r.localRecord)
+        if (newValue > r.worldRecord)
         {
             r.worldRecord = newValue;
             r.worldRecordName = newName;
@@ -90,7 +90,7 @@ public class RecordsManager
     public void setNewFriendsRecord(string hillId, string newName, float newValue)
     {
         Record r = findRecord(hillId);
-        if (newValue > r.localRecord)
+        if (newValue > r.friendsRecord)
         {
             r.friendsRecord = newValue;
             r.friendsRecordName = newName;

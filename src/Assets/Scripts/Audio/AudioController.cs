@@ -42,8 +42,6 @@ public class AudioController : MonoBehaviour
         DontDestroyOnLoad(background);
         background.name = "background";
 
-        AudioClip clip = new AudioClip();
-
         userPreferences = FindObjectOfType<UserPreferences>();
 
     }
@@ -140,7 +138,7 @@ public class AudioController : MonoBehaviour
 
                     if (obj != null)
                     {
-                        sound.transform.SetParent(obj.transform);
+                        sound.transform.position = obj.transform.position;
                     }
 
                     scriptSound.SetMultipleScenes(multipleScenes);
@@ -172,7 +170,7 @@ public class AudioController : MonoBehaviour
 
             if (obj != null)
             {
-                sound.transform.SetParent(obj.transform);
+                sound.transform.position = obj.transform.position;
             }
 
             scriptSound.SetMultipleScenes(multipleScenes);

@@ -227,7 +227,7 @@ public class SkinsMenuController : MonoBehaviour
 
         if (activeSkin != null)
         {
-            activeSkin.GetComponent<HelmetPick>().SetHighlight(false);
+            activeSkin.SendMessage("SetHighlight", false);
             activeSkin = helmet;
 
         }
@@ -260,7 +260,7 @@ public class SkinsMenuController : MonoBehaviour
 
         if (activeSkin != null)
         {
-            activeSkin.GetComponent<SuitPick>().SetHighlight(false);
+            activeSkin.SendMessage("SetHighlight", false);
             activeSkin = suit;
 
         }
@@ -293,7 +293,7 @@ public class SkinsMenuController : MonoBehaviour
 
         if (activeSkin != null)
         {
-            activeSkin.GetComponent<SkisPick>().SetHighlight(false);
+            activeSkin.SendMessage("SetHighlight", false);
             activeSkin = skis;
 
         }

@@ -30,9 +30,9 @@ public class PickAvatarAndNicknameSceneController : MonoBehaviour {
         if (userPreferences.playerData.playerName == string.Empty)
         {
             isFirstRun = true;
+            userPreferences.playerData.playerName = "GRACZ";
         }
 
-        userPreferences.playerData.playerName = "GRACZ";
         nicknameInputField.text = userPreferences.playerData.playerName;
 
         googlePlaySigningInPanelAnimator.SetTrigger("FadeOutSigningInPanel");

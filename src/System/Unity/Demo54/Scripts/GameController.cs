@@ -274,7 +274,7 @@ public class GameController : MonoBehaviour {
             playerNameGo.GetComponent<Animator>().SetTrigger("MoveOut");
         }
 
-        if (globals.gameInfo.roundType != RoundType.TRAINING) {
+        if (globals != null && globals.gameInfo.roundType != RoundType.TRAINING) {
             GameObject firstPlaceGo = GameObject.Find("FirstPlace");
             if (firstPlaceGo != null) {
                 firstPlaceGo.GetComponent<Animator>().SetTrigger("MoveOut");
