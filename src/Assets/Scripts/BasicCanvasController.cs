@@ -12,17 +12,11 @@ public class BasicCanvasController : MonoBehaviour
 
 	private bool fadeInAnimation = false;
 	private bool fadeOutAnimation = false;
-	private float fps;
-	private float currentAlphaSpeedIn;
-	private float currentAlphaSpeedOut;
 
 	public void Start()
 	{
 		canvasGroup = gameObject.GetComponent<CanvasGroup>();
 
-		fps = 1 / Time.deltaTime;
-		currentAlphaSpeedIn = alphaSpeedFadeIn / fps;
-		currentAlphaSpeedOut = alphaSpeedFadeOut / fps;
 		canvasGroup.alpha = minAlpha;
 	}
 
