@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Stores;
 using UnityEngine;
 using UnityEngine.UI;
 
