@@ -8,8 +8,8 @@ public class JumpQualityController : MonoBehaviour
     private Animator animator;
 
     private List<string> weakSentences = new List<string>();
-    private List<string> goodSentences = new List<string>();
     private List<string> averageSentences = new List<string>();
+    private List<string> goodSentences = new List<string>();
     private List<string> excellentSentences = new List<string>();
 
     private void Awake()
@@ -48,7 +48,7 @@ public class JumpQualityController : MonoBehaviour
 
             if (sentence != string.Empty)
             {
-                goodSentences.Add(sentence);    
+                averageSentences.Add(sentence);    
             }
             else
             {
@@ -65,7 +65,7 @@ public class JumpQualityController : MonoBehaviour
 
             if (sentence != string.Empty)
             {
-                averageSentences.Add(sentence);    
+                goodSentences.Add(sentence);    
             }
             else
             {
@@ -96,31 +96,31 @@ public class JumpQualityController : MonoBehaviour
 
     public void SetQualityText(float jumpQuality)
     {
-        string particleYankName = string.Empty;
+        string particleSoundName = string.Empty;
 
         if (jumpQuality < 0.7)
         {
             jumpQualityText.text = weakSentences[UnityEngine.Random.Range(0, weakSentences.Count)];
-            particleYankName = "particle_take_off_bad";
+            particleSoundName = "particle_take_off_bad";
         }else if (jumpQuality < 0.85)
         {
-            jumpQualityText.text = goodSentences[UnityEngine.Random.Range(0, goodSentences.Count)];
-            particleYankName = "particle_take_off_good";
+            jumpQualityText.text = averageSentences[UnityEngine.Random.Range(0, averageSentences.Count)];
+            particleSoundName = "particle_take_off_good";
         }else if (jumpQuality < 0.95)
         {
-            jumpQualityText.text = averageSentences[UnityEngine.Random.Range(0, averageSentences.Count)];
-            particleYankName = "particle_take_off_good";
+            jumpQualityText.text = goodSentences[UnityEngine.Random.Range(0, goodSentences.Count)];
+            particleSoundName = "particle_take_off_good";
         }
         else
         {
             jumpQualityText.text = excellentSentences[UnityEngine.Random.Range(0, excellentSentences.Count)];
-            particleYankName = "particle_take_off_vgood";
+            particleSoundName = "particle_take_off_vgood";
         }
         
 
-        if (particleYankName != string.Empty)
+        if (particleSoundName != string.Empty)
         {
-            FindObjectOfType<AudioController>().Play(particleYankName);
+            FindObjectOfType<AudioController>().Play(particleSoundName);
         }        
     }
 
