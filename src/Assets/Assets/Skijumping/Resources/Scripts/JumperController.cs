@@ -11,8 +11,8 @@ public class JumperController : MonoBehaviour {
     public LandType landType;
     public JumperState jumperState;
 
-    GameObject SoundObject1;
-    GameObject SoundObject2;
+    GameObject currentSoundObject;
+    GameObject windSoundObject;
     AudioSource[] allAudioSources;
 
     //timers
@@ -152,10 +152,10 @@ public class JumperController : MonoBehaviour {
         GameObject.FindObjectOfType<AudioController>().MuteBackgroundMusic();
         GameObject.FindObjectOfType<AudioController>().StopAllSounds();
 
-        if (SoundObject2 != null) {
-            SoundObject2.GetComponent<AudioSource>().Stop();
+        if (windSoundObject != null) {
+            windSoundObject.GetComponent<AudioSource>().Stop();
         }
-      SoundObject2 =  GameObject.FindObjectOfType<AudioController>().Play("wind", null, true, true);
+      windSoundObject =  GameObject.FindObjectOfType<AudioController>().Play("wind", null, true, true);
 
         if (animationsController == null) {
             return;
@@ -163,8 +163,8 @@ public class JumperController : MonoBehaviour {
         animationsController.StopAllAnimations();
         animationsController.PlayAnimation(animationsController.sitIdle, true);
 
-        if (SoundObject1 != null) {
-            SoundObject1.GetComponent<AudioSource>().Stop();
+        if (currentSoundObject != null) {
+            currentSoundObject.GetComponent<AudioSource>().Stop();
         }
         GameObject.FindObjectOfType<AudioController>().Play("permission_to_start", null, true, false);
     }
@@ -185,8 +185,8 @@ public class JumperController : MonoBehaviour {
             changeAngleOnWindDirection();
 
             if (isControllLost()) {
-                if (SoundObject1 != null) {
-                    SoundObject1.GetComponent<AudioSource>().Stop();
+                if (currentSoundObject != null) {
+                    currentSoundObject.GetComponent<AudioSource>().Stop();
                 }
                 GameObject.FindObjectOfType<AudioController>().Play("only_scream", null, true, false);
                 StartCoroutine(PlaySoundOnPlayerLandedFail());
@@ -258,19 +258,19 @@ public class JumperController : MonoBehaviour {
         yield return new WaitForSeconds(0.35f);
         GameObject.FindObjectOfType<AudioController>().Play("slowing_down", null, true, false);
         yield return new WaitForSeconds(0.65f);
-        SoundObject1 = GameObject.FindObjectOfType<AudioController>().Play("crowd_success", null,true,false);
+        currentSoundObject = GameObject.FindObjectOfType<AudioController>().Play("crowd_success", null,true,false);
     }
 
     protected IEnumerator PlaySoundOnPlayerLandedFail() {
         yield return new WaitForSeconds(0.35f);
         GameObject.FindObjectOfType<AudioController>().Play("slowing_down", null, true, false);
         yield return new WaitForSeconds(0.65f);
-        SoundObject1 = GameObject.FindObjectOfType<AudioController>().Play("crowd_fail", null, true, false);
+        currentSoundObject = GameObject.FindObjectOfType<AudioController>().Play("crowd_fail", null, true, false);
     }
 
     protected IEnumerator PlaySoundOnPlayerLandedFailOnAir() {
         yield return new WaitForSeconds(0.65f);
-        SoundObject1 = GameObject.FindObjectOfType<AudioController>().Play("crowd_fail", null, true, false);
+        currentSoundObject = GameObject.FindObjectOfType<AudioController>().Play("crowd_fail", null, true, false);
     }
 
     IEnumerator ShowSummaryWhenMaxTimePassed() {
@@ -292,7 +292,6 @@ public class JumperController : MonoBehaviour {
         skisRotationController.stopSkisRotation();
         jumperState = JumperState.Landing;
 
-        Vector3 eularAngles = transform.eulerAngles;
         jumperRotationController.enabled = true;
 
         float dist = float.MaxValue;
@@ -332,8 +331,8 @@ public class JumperController : MonoBehaviour {
 
     protected void PlayLandingAnimation() {
 
-        if (SoundObject1 != null) {
-            SoundObject1.GetComponent<AudioSource>().Stop();
+        if (currentSoundObject != null) {
+            currentSoundObject.GetComponent<AudioSource>().Stop();
         }
 
         switch(landType) {
@@ -458,10 +457,10 @@ public class JumperController : MonoBehaviour {
 
         jumperState = JumperState.OnAir;
 
-        if (SoundObject1 != null) {
-            SoundObject1.GetComponent<AudioSource>().Stop();
+        if (currentSoundObject != null) {
+            currentSoundObject.GetComponent<AudioSource>().Stop();
         }
-        SoundObject1 = GameObject.FindObjectOfType<AudioController>().Play("flight", null, true, true);
+        currentSoundObject = GameObject.FindObjectOfType<AudioController>().Play("flight", null, true, true);
 
         StartCoroutine(setLandPermission());
         flyQualityRoutine = StartCoroutine(CalculateFlyQuality());
@@ -501,7 +500,7 @@ public class JumperController : MonoBehaviour {
         jumperRotationController.enabled = true;
         animationsController.PlayAnimationWithIdle(animationsController.downHillAnimation,"default");
         cameraController.SetIncreaseCameraAnimation();
-        SoundObject1 = GameObject.FindObjectOfType<AudioController>().Play("taking_speed", null, true, true);
+        currentSoundObject = GameObject.FindObjectOfType<AudioController>().Play("taking_speed", null, true, true);
 
         if (gameController != null) {
             gameController.HideFirstPlacePrediction();
@@ -675,8 +674,8 @@ public class JumperController : MonoBehaviour {
             Debug.Log("Stracono rownowage na stoku");
             CalculateLandingDistance();
             OnControllLost();
-            if (SoundObject1 != null) {
-                SoundObject1.GetComponent<AudioSource>().Stop();
+            if (currentSoundObject != null) {
+                currentSoundObject.GetComponent<AudioSource>().Stop();
             }
             GameObject.FindObjectOfType<AudioController>().Play("fail", null, true, false);
             StartCoroutine(PlaySoundOnPlayerLandedFail());
@@ -686,8 +685,8 @@ public class JumperController : MonoBehaviour {
             if (collider.gameObject.layer == skiLayer && canLand) {
                 Debug.Log("Stracono rownowage na najezdzie");
                 OnControllLost();
-                if (SoundObject1 != null) {
-                    SoundObject1.GetComponent<AudioSource>().Stop();
+                if (currentSoundObject != null) {
+                    currentSoundObject.GetComponent<AudioSource>().Stop();
                 }
                 GameObject.FindObjectOfType<AudioController>().Play("fail", null, true, false);
             }
