@@ -39,12 +39,12 @@ public class JumpSummaryTraining : JumpSummary
         GetComponentsInChildren<CanvasGroup>()[0].alpha = 1.0f;
         GetComponentsInChildren<CanvasGroup>()[1].alpha = 0.0f;
         GetComponentsInChildren<CanvasGroup>()[2].alpha = 0.0f;
-        float playerOverallJumpLength = (CalculateKPoints.getKPoints(hillSize, pointK, jumpLength)) + (calculateNotes.calculateNotes(jumpQuality, flightStability, landType));
-        if (playerOverallJumpLength <= 0)
+        float playerOverallPoints = (CalculateKPoints.getKPoints(hillSize, pointK, jumpLength)) + (calculateNotes.calculateNotes(jumpQuality, flightStability, landType));
+        if (playerOverallPoints <= 0)
         {
-            playerOverallJumpLength = 0;
+            playerOverallPoints = 0;
         }
-        info[3].text = playerOverallJumpLength.ToString("F1");
+        info[3].text = playerOverallPoints.ToString("F1");
         calculateNotes.showNotes();
         GetComponentInChildren<Animator>().SetTrigger("Enter");
 

@@ -48,17 +48,17 @@ public class JumpSummary : MonoBehaviour
 
 
 
-        float playerOverallJumpLength = (CalculateKPoints.getKPoints(hillSize, pointK, jumpLength)) + (notes.GetComponent<CalculateNotes>().calculateNotes(jumpQuality, flightStability, landType));
-        if (playerOverallJumpLength <= 0)
+        float playerOverallPoints = (CalculateKPoints.getKPoints(hillSize, pointK, jumpLength)) + (notes.GetComponent<CalculateNotes>().calculateNotes(jumpQuality, flightStability, landType));
+        if (playerOverallPoints <= 0)
         {
-            playerOverallJumpLength = 0;
+            playerOverallPoints = 0;
         }
         if (info[3].text != string.Empty && globals.gameInfo.roundType == RoundType.SERIES2)
 		{
-			info [3].text = (float.Parse (info [3].text) + playerOverallJumpLength).ToString ("F1");
+			info [3].text = (float.Parse (info [3].text) + playerOverallPoints).ToString ("F1");
 		} else
 		{
-			info[3].text = playerOverallJumpLength.ToString("F1");
+			info[3].text = playerOverallPoints.ToString("F1");
 		}
 
 		notes.GetComponent<CalculateNotes>().showNotes();
