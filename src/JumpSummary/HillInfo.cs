@@ -37,11 +37,11 @@ public class HillInfo : MonoBehaviour {
 		hill = "skocznia_" + hill;
 
         INIParser ini = new INIParser();
-        TextAsset path = Resources.Load("Hills/hills") as TextAsset;
-        ini.Open(path);
+        TextAsset textAsset = Resources.Load("Hills/hills") as TextAsset;
+        ini.Open(textAsset);
 
         panel ["Name"].text = ini.ReadValue (hill, "name", "");
-		panel ["ConstructionPoint"].text = "K " + (ini.ReadValue (hill, "constructionPoint", "")).ToString ();
+		panel ["ConstructionPoint"].text = "K " + ini.ReadValue (hill, "constructionPoint", "");
 
 		string image = ini.ReadValue (hill, "sprite", "");
 		ini.Close ();
@@ -53,26 +53,26 @@ public class HillInfo : MonoBehaviour {
         panel ["LocalValue"].text = record.localRecord.ToString() + " m";
 
         // panel dla medalu
-        Image image1 = GameObject.Find("SkiImage").GetComponent<Image>();
-        image1.sprite = Resources.Load<Sprite>("HillsMiniature/" + image);
+        Image hillImage = GameObject.Find("SkiImage").GetComponent<Image>();
+        hillImage.sprite = Resources.Load<Sprite>("HillsMiniature/" + image);
 
-        Image image2 = GameObject.Find("MedalImage").GetComponent<Image>();
+        Image medalImage = GameObject.Find("MedalImage").GetComponent<Image>();
         switch (medalType)
         {
             case MEDAL_TYPE.NONE:
-                image2.enabled = false;
+                medalImage.enabled = false;
                 break;
             case MEDAL_TYPE.BRONZE:
-                image2.enabled = true;
-                image2.sprite = Resources.Load<Sprite>("medal_bronze_big");
+                medalImage.enabled = true;
+                medalImage.sprite = Resources.Load<Sprite>("medal_bronze_big");
                 break;
             case MEDAL_TYPE.SILVER:
-                image2.enabled = true;
-                image2.sprite = Resources.Load<Sprite>("medal_silver_big");
+                medalImage.enabled = true;
+                medalImage.sprite = Resources.Load<Sprite>("medal_silver_big");
                 break;
             case MEDAL_TYPE.GOLD:
-                image2.enabled = true;
-                image2.sprite = Resources.Load<Sprite>("medal_gold_big");
+                medalImage.enabled = true;
+                medalImage.sprite = Resources.Load<Sprite>("medal_gold_big");
                 break;
         }
 
