@@ -108,16 +108,16 @@ public class DecideNextScreen : MonoBehaviour
 
     private void OnButtonClick()
     {
-        UnityEngine.Animator chodzik = gameObject.GetComponentInParent<UnityEngine.Animator>();
+        UnityEngine.Animator animator = gameObject.GetComponentInParent<UnityEngine.Animator>();
 
-        if (!chodzik.GetCurrentAnimatorStateInfo(0).IsName("Enter"))
+        if (!animator.GetCurrentAnimatorStateInfo(0).IsName("Enter"))
         {
             return;
         }
 
-        Debug.Log(chodzik.GetCurrentAnimatorStateInfo(0).length);
+        Debug.Log(animator.GetCurrentAnimatorStateInfo(0).length);
 
-        if (chodzik.IsInTransition(0))
+        if (animator.IsInTransition(0))
         {
             return;
         }
@@ -166,7 +166,7 @@ public class DecideNextScreen : MonoBehaviour
 
     public void showWaiting()
     {
-        GameObject go = Instantiate(Resources.Load("UI/UI_Waiting_For_Others")) as GameObject;
+        Instantiate(Resources.Load("UI/UI_Waiting_For_Others"));
     }
 
     public void showRanking()
