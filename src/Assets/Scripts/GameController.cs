@@ -71,8 +71,8 @@ public class GameController : MonoBehaviour {
         jumper.OnPlayerLanded = delegate () {
             jumpSummary.GetComponent<Canvas>().enabled = true;
 
-            var tempGI = FindObjectOfType<Globals>();
-            jumpSummary.SummarizeJump(jumper.jumpStrength, jumper.jumpQuality, jumper.landType, tempGI.gameInfo.hillSize, tempGI.gameInfo.kPoint, jumper.jumpDistance);
+            var sceneGlobals = FindObjectOfType<Globals>();
+            jumpSummary.SummarizeJump(jumper.jumpStrength, jumper.jumpQuality, jumper.landType, sceneGlobals.gameInfo.hillSize, sceneGlobals.gameInfo.kPoint, jumper.jumpDistance);
         };
 
         jumper.SetJumperStatisticsFromUserPreferences();
