@@ -9,7 +9,7 @@ public class CharacterDevelopmentController : MonoBehaviour {
     public Transform equipmentPanel;
     public Transform skillsPanel;
 
-    private Canvas canvasRenderer;
+    private Canvas canvas;
     private Animator characterDevelopmentAnimator;
     private CanvasGroup helmetsGridCanvasGroup;
     private CanvasGroup suitsGridCanvasGroup;
@@ -42,7 +42,7 @@ public class CharacterDevelopmentController : MonoBehaviour {
     }
 
     private void DefineConnections() {
-        canvasRenderer = GetComponent<Canvas>();
+        canvas = GetComponent<Canvas>();
         characterDevelopmentAnimator = GetComponent<Animator>();
 
         helmetsGridCanvasGroup = GameObject.Find("PickHelmetPanel").GetComponent<CanvasGroup>();
@@ -83,7 +83,7 @@ public class CharacterDevelopmentController : MonoBehaviour {
         else if (goBackToMap) {
             mainMenuMapAnimator.SetTrigger("FadeIn");
             mainMenuOverlayAnimator.SetTrigger("MainMenuOverlaySlideIn");
-            canvasRenderer.enabled = false;
+            canvas.enabled = false;
         }
     }
 
