@@ -11,7 +11,7 @@ public class WindController : MonoBehaviour
     public Vector2 windDirection = new Vector2();
     protected float pointerAngle;
     [Range(0.5f, 4f)]
-    public float windSpeed = new float();
+    public float windSpeed;
     public float maxWindChangeAngle = 45f;
     public float maxAngleSpeed = 36f;
     [Range(0.05f, 1f)]
@@ -63,9 +63,9 @@ public class WindController : MonoBehaviour
 
     protected Vector2 GetNewWinDirection()
     {
-        float radians = maxAngleSpeed * UnityEngine.Random.Range(-1f, 1f);
-        float s = Mathf.Cos(radians * Mathf.Deg2Rad);
-        float t = Mathf.Sin(radians * Mathf.Deg2Rad);
+        float angle = maxAngleSpeed * UnityEngine.Random.Range(-1f, 1f);
+        float s = Mathf.Cos(angle * Mathf.Deg2Rad);
+        float t = Mathf.Sin(angle * Mathf.Deg2Rad);
         Vector2 newRotation = new Vector2(windDirection.x * s - windDirection.y * t,
         windDirection.x * t + windDirection.y * s);
         return newRotation;
