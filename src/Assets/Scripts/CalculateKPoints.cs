@@ -44,20 +44,20 @@ public class CalculateKPoints
             
         float pointsPerMeter = getPointsPerMeter(hillSize, pointK);
         float jumpLength = 0;
-        float jumpMeterFromPoints = 0;
+        float pointsForKPoint = 0;
         //before k point
         if (pointK <= 170)
         {
-            jumpMeterFromPoints = 60;
+            pointsForKPoint = 60;
         }
         //after k point
         else
         {
-            jumpMeterFromPoints = 120;
+            pointsForKPoint = 120;
         }
 
-        float score2 = score - jumpMeterFromPoints;
-        jumpLength = pointK + score2 / pointsPerMeter;
+        float scoreBeyondKPoint = score - pointsForKPoint;
+        jumpLength = pointK + scoreBeyondKPoint / pointsPerMeter;
         return (float)Math.Round(jumpLength, 1);
     }
 
@@ -92,10 +92,10 @@ public class CalculateKPoints
             totalPoints += 120;
 
         //count the total points from the k point and calculate the total points
-        float jP = jumpLength - pointK;
-        float jL = totalPoints + jP * pointsPerMeter;
-        jL = (float)Math.Round(jL, 1);
-        return jL;
+        float distanceFromKPoint = jumpLength - pointK;
+        float jumpPoints = totalPoints + distanceFromKPoint * pointsPerMeter;
+        jumpPoints = (float)Math.Round(jumpPoints, 1);
+        return jumpPoints;
     }
 
     /// <summary>
