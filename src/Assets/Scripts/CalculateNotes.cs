@@ -37,7 +37,7 @@ public class CalculateNotes : MonoBehaviour
     {
         judgesFlags.AddRange(Resources.LoadAll<Sprite>("Flags"));
         //shuffle flags
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < judgesNumber; i++)
         {
             int randomRange = UnityEngine.Random.Range (0, judgesFlags.Count);
             this.flagsToChoose [i] = judgesFlags [randomRange];

@@ -5,6 +5,6 @@ public class GlobalsTest : MonoBehaviour
 {
 	private void Start()
 	{
-		Globals globals = FindObjectOfType<Globals>().GetComponent<Globals>();
+		Globals globals = FindObjectOfType<Globals>();
 	}
 }

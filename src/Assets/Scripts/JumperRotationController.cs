@@ -26,7 +26,7 @@ public class JumperRotationController : MonoBehaviour
 	    if (rightHit.collider != null && leftHit.collider != null)
 	    {
 	        var rightHitPosition = rightHit.point;
-	        var leftHitPosition = (Vector3)leftHit.point;
+	        var leftHitPosition = leftHit.point;
 
 	        var rightHitDistance = Vector2.Distance(rightRayOrigin, rightHitPosition);
 	        var leftHitDistance = Vector2.Distance(leftRayOrigin, leftHitPosition);

@@ -46,7 +46,7 @@ public class MainMenuOverlayController : MonoBehaviour
             globals.showRateAppPanel = false;       //Panel nie jest pokazywany ponownie
 
             GameObject panelPrefab = Resources.Load<GameObject>("UI/UI_RateApp");
-            GameObject panelInstance = Instantiate(panelPrefab);
+            Instantiate(panelPrefab);
         }
     }
 
