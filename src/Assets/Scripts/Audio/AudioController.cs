@@ -18,7 +18,7 @@ public class AudioController : MonoBehaviour
     {
         DontDestroyOnLoad(this);
 
-        // Tablica wszystkich aktualnych dŸwiêków/muzyki.
+        // Tablica wszystkich aktualnych dźwięków/muzyki.
         soundObjects = new GameObject[maxClipsAtOnce];
 
         foreach (AudioClip c in Resources.LoadAll<AudioClip>("Sounds/"))
@@ -105,12 +105,12 @@ public class AudioController : MonoBehaviour
     }
 
     /// <summary>
-    /// Odtwarza pojedynczy dŸwiêk.
+    /// Odtwarza pojedynczy dźwięk.
     /// </summary>
-    /// <param name="name">Nazwa dŸwiêku.</param>
-    /// <param name="obj">Obiekt do którego jest przypisany dŸwiêk (dŸwiêk bêdzie s³yszalny w odleg³oœci, odwrotnie proporcjonalnej do odleg³oœci od obiektu to którego jest przypisany).</param>
-    /// <param name="multipleScenes">Czy dŸwiêk ma byæ s³yszalny pomiêdzy ró¿nymi scenami.</param>
-    /// <param name="loop">Czy dzwiêk ma siê zapêtlaæ.</param>
+    /// <param name="name">Nazwa dźwięku.</param>
+    /// <param name="obj">Obiekt do którego jest przypisany dźwięk (dźwięk będzie słyszalny w odległości, odwrotnie proporcjonalnej do odległości od obiektu to którego jest przypisany).</param>
+    /// <param name="multipleScenes">Czy dźwięk ma być słyszalny pomiędzy różnymi scenami.</param>
+    /// <param name="loop">Czy dzwięk ma się zapętlać.</param>
     public GameObject Play(string name, GameObject obj = null, bool multipleScenes = false, bool loop = false)
     {
         if (userPreferences == null)
