@@ -20,7 +20,7 @@ public class AdsTests
 
     const string Interstitial = "an interstitial ad would show";
 
-    // Job 17: the end of a career competition counts the game; by Globals' frequencies (ads from the 2nd game on, every game;
+    // The end of a career competition counts the game; by Globals' frequencies (ads from the 2nd game on, every game;
     // the rate-app panel from the 3rd, every 2nd, until rated) it shows an interstitial or flags the rate-app panel.
     [Fact]
     public void FinishedCompetitionShowsAnAdOrFlagsTheRateAppPanel()

@@ -24,7 +24,7 @@ public class CompetitionTests
 
     static string FirstPlace() { return GameObject.Find("FirstPlace").transform.Find("RightPanel").GetComponentInChildren<Text>().text; }
 
-    // Job 7 (issue 5, issue 3): a level's HillInfo window starts a career competition on Planica (K200);
+    // A level's HillInfo window starts a career competition on Planica (K200);
     // three series with cuts, experience, money, record and the next level at the end, the level-up popup in the menu.
     [Fact]
     public void CareerCompetitionFromHillInfoToMenu()

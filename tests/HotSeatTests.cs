@@ -51,7 +51,7 @@ public class HotSeatTests
         return null;
     }
 
-    // Job 9 (issue 5): the rivalry panel opens the hot seat; two players, two hills, turns, reversed order, global score, menu.
+    // The rivalry panel opens the hot seat; two players, two hills, turns, reversed order, global score, menu.
     [Fact]
     public void TwoPlayersOverTwoHills()
     {

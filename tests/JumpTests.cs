@@ -39,7 +39,7 @@ public class JumpTests
 
     static float Tilt(JumperController jumper) => Mathf.DeltaAngle(0, jumper.transform.eulerAngles.z);
 
-    // Job 5: start beam → inroad → take-off → tilted flight → landing picked by height → ride to the crowd → summary.
+    // Start beam → inroad → take-off → tilted flight → landing picked by height → ride to the crowd → summary.
     [Fact]
     public void JumpFromStartBeamToCrowd()
     {

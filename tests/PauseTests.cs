@@ -26,7 +26,7 @@ public class PauseTests
         return panel.GetComponent<PausePanelController>();
     }
 
-    // Job 10: back opens the pause panel; resume, restart (game reset, scene reloaded), exit to MainMenu.
+    // Back opens the pause panel; resume, restart (game reset, scene reloaded), exit to MainMenu.
     [Fact]
     public void BackPausesThenResumeRestartExit()
     {

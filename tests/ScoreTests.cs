@@ -6,7 +6,7 @@ using Xunit;
 
 public class ScoreTests
 {
-    // Job 6: a career landing on Planica (HS240, K200) is scored by the summary: distance, the five judges' notes
+    // A career landing on Planica (HS240, K200) is scored by the summary: distance, the five judges' notes
     // with the best and worst set apart, the total and the predicted position among the bots.
     [Fact]
     public void LandingIsScoredInTheSummary()

@@ -7,7 +7,7 @@ using Xunit;
 
 public class TrainingTests
 {
-    // Job 8: the TrainingScene's controller builds the room; options pause and reset; the summary retries or leaves.
+    // The TrainingScene's controller builds the room; options pause and reset; the summary retries or leaves.
     [Fact]
     public void TrainingOptionsRetryAndLeave()
     {

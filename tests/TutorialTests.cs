@@ -20,7 +20,7 @@ public class TutorialTests
         Assert.True(Vector3.Distance(at, jumper.transform.position) < 0.05f, "moved from " + at + " to " + jumper.transform.position);
     }
 
-    // Job 4: the TutorialScene stops the jumper at each step with its overlay, then the summary; leave goes to MainMenu.
+    // The TutorialScene stops the jumper at each step with its overlay, then the summary; leave goes to MainMenu.
     [Fact]
     public void TutorialStepsThenSummaryAndLeave()
     {
