@@ -8,7 +8,7 @@ public class CurrentCharacterSpeedController : MonoBehaviour {
     private Text speedValue;
     private string speedOffset = " km/h";
     private string formatType = "N1";
-    private float mpsTokmps = 3.6f;
+    private float mpsToKmph = 3.6f;
 
     void Awake() {
         jumperController = FindObjectOfType<JumperController>();
@@ -19,7 +19,7 @@ public class CurrentCharacterSpeedController : MonoBehaviour {
 
     IEnumerator Start() {
         while (true) {
-            speedValue.text = ((jumperController.onInroadSpeed * mpsTokmps).ToString(formatType) + speedOffset);
+            speedValue.text = ((jumperController.onInroadSpeed * mpsToKmph).ToString(formatType) + speedOffset);
             yield return new WaitForSeconds(0.1f);
         }
     }
